@@ -15,7 +15,7 @@ namespace LordeNor
     /// links, package entries or the shutdown path get fixed shell icons. Real paths are resolved
     /// and probed through several fallbacks.
     /// </summary>
-    class GetIcon
+    partial class GetIcon
     {
         //获取大图标要用到的API 函数
         [DllImport("Shell32.dll")]
@@ -47,10 +47,11 @@ namespace LordeNor
         #region 获取文件关联的小图标
 
         /// <summary>
+        /// パスからS_icoを取る
         /// 获取文件関連付けアイコン,如果失败则返回空
         /// </summary>
-        /// <param name="filePath"></param>
-        /// <returns></returns>
+        /// <param name="filePath">取りたいアイコンのパス</param>
+        /// <returns>S_ico</returns>
         public static System.Drawing.Icon GetIconFromPath(string filePath)
         {
             // Only one icon is asked for, so only hIcon[0] is ever read. Passing null for the
@@ -348,10 +349,11 @@ namespace LordeNor
 
         #region 获取文件关联的大图标
         /// <summary>
+        /// パスからL_icoを取る
         /// 获取文件関連付けアイコン,如果失败则返回空
         /// </summary>
-        /// <param name="filePath"></param>
-        /// <returns></returns>
+        /// <param name="filePath">取りたいアイコンのパス</param>
+        /// <returns>L_ico</returns>
         public static System.Drawing.Icon GetIconFromPathBig(string filePath)
         {
             int MaxIconCount = 1;//获取图标数量

@@ -15,6 +15,7 @@ namespace SHDocVw
     [Guid("D30C1661-CDAF-11D0-8A3E-00C04FC9E26E")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("Name")]
     public interface IWebBrowser2 : IWebBrowserApp, IWebBrowser
     {

@@ -59,10 +59,9 @@ namespace ExplorerNet
         private void Window_ContentRendered(object sender, EventArgs e)
         {
             // folder1path is set by the opener before showing the window. The list is built only
-            // after the first render so the window is visible while hashing runs; Folder1TextBox
-            // must already hold a path, because MakeFolderList1 reads the text box, not this
-            // field.
-            if (Directory.Exists(folder1path)) { MakeFolderList1(); }
+            // after the first render so the window is visible while hashing runs; MakeFolderList1
+            // reads the text box, so the folder is put there first.
+            if (Directory.Exists(folder1path)) { Folder1TextBox.Text = folder1path; MakeFolderList1(); }
         }
 
         //------------------------------

@@ -12,6 +12,7 @@ namespace SpeechLib
     /// </summary>
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("AF67F125-AB39-4E93-B4A2-CC2E66E182A7")]
     public interface ISpeechFileStream : ISpeechBaseStream
     {

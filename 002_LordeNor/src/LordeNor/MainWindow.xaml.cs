@@ -482,8 +482,8 @@ namespace LordeNor
                 this.Width = 384 * ExpandWinRate;
               }
             } else {
-              this.Height = OrgWinHeight * ExpandWinRate;
-              this.Width = OrgWinWidth * ExpandWinRate;
+              this.Height = OrgHeight * ExpandWinRate;
+              this.Width = OrgWidth * ExpandWinRate;
             }
 
             return true;

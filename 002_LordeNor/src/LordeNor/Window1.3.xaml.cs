@@ -47,9 +47,9 @@ namespace LordeNor
                 ExpandWinRate = 1.0;
 
                 settingxml = new XmlDocument();
-                if ( System.IO.File.Exists( "TorreRio.xml" ) )
+                if ( System.IO.File.Exists( "SolsavikLaunch.xml" ) )
                 {
-                    settingxml.Load( "TorreRio.xml" );
+                    settingxml.Load( "SolsavikLaunch.xml" );
 
                     // ---------
                     setXmlNode = settingxml.SelectSingleNode( "//Setting/HotKeyMod" );
@@ -540,15 +540,15 @@ namespace LordeNor
                                 // PNG画像関連
                                 McMediaElement = null;
                                 string BGfilename;
-                                // Values 1..8 pick TorreRioBGI1..8.png. Value 9 picks the image for
-                                // the current page, so page index 2 uses TorreRioBGI3.png.
+                                // Values 1..8 pick SolsavikLaunchBGI1..8.png. Value 9 picks the image for
+                                // the current page, so page index 2 uses SolsavikLaunchBGI3.png.
                                 if ( BGi != 9 )
                                 {
-                                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGI" + BGi.ToString() + ".png";
+                                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGI" + BGi.ToString() + ".png";
                                 }
                                 else
                                 {
-                                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGI" + ( curPage + 1 ).ToString() + ".png";
+                                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGI" + ( curPage + 1 ).ToString() + ".png";
                                 }
                                 if ( File.Exists( BGfilename ) )
                                 {
@@ -578,12 +578,12 @@ namespace LordeNor
                             {
                                 // AVI,WMV,MPEG,MP4動画関連
                                 BackgroundPNGnum = BGi;
-                                // Value 10 maps to TorreRioBGV1 and value 17 to TorreRioBGV8. Value
+                                // Value 10 maps to SolsavikLaunchBGV1 and value 17 to SolsavikLaunchBGV8. Value
                                 // 18 moves on to the next existing video after OrgCurMovNum.
-                                string BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGV" + ( BGi - 9 ).ToString();
+                                string BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGV" + ( BGi - 9 ).ToString();
                                 if ( BGi == 18 )
                                 {
-                                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGV" + FindNextMov( OrgCurMovNum ).ToString();
+                                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGV" + FindNextMov( OrgCurMovNum ).ToString();
                                 }
                                 // Extensions are tried in this fixed order: mp4, then wmv, then
                                 // mpg, then avi. The first one that exists wins. If none exist the
@@ -607,7 +607,7 @@ namespace LordeNor
                                     {
                                         McMediaElement = null;
                                         McMediaElement = new MediaElement();
-                                        McMediaElement.Source = new Uri( tmpBGfilename, UriKind.Relative );
+                                        McMediaElement.Source = new Uri( tmpBGfilename, UriKind.Absolute );
                                         McMediaElement.IsMuted = false;
                                         // When a video ends, the handler builds a fresh media
                                         // element, so value 18 moves to the next clip and the
@@ -701,7 +701,7 @@ namespace LordeNor
                 }
                 else
                 {
-                    // Without TorreRio.xml these defaults are set but never registered, because
+                    // Without SolsavikLaunch.xml these defaults are set but never registered, because
                     // registration happens only inside the branch above.
                     new_hotkeymod = 0x01;
                     new_hotkeyvk = KeyInterop.VirtualKeyFromKey( Key.L );
@@ -709,7 +709,7 @@ namespace LordeNor
             }
             catch( Exception ex )
             {
-                MessageBox.Show( "設定ファイル「TorreRio.xml」の設定内容読み込み時に例外が発生しました\n設定内容読み込みをスキップします\n設定内容の修正あるいは初期化を行ってください\n\n例外：" + ex.ToString() , "エラー" ,MessageBoxButton.OK, MessageBoxImage.Error );
+                MessageBox.Show( "設定ファイル「SolsavikLaunch.xml」の設定内容読み込み時に例外が発生しました\n設定内容読み込みをスキップします\n設定内容の修正あるいは初期化を行ってください\n\n例外：" + ex.ToString() , "エラー" ,MessageBoxButton.OK, MessageBoxImage.Error );
             }
         }
 
@@ -721,10 +721,10 @@ namespace LordeNor
             if ( ( BackgroundPNGnum >= 10 ) && ( BackgroundPNGnum <= 18 ) )
             {
                 // AVI,WMV,MPEG,MP4動画関連
-                string BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGV" + ( BackgroundPNGnum - 9 ).ToString();
+                string BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGV" + ( BackgroundPNGnum - 9 ).ToString();
                 if ( BackgroundPNGnum == 18 )
                 {
-                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGV" + FindNextMov( OrgCurMovNum ).ToString();
+                    BGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGV" + FindNextMov( OrgCurMovNum ).ToString();
                 }
                 string tmpBGfilename = BGfilename + ".mp4";
                 if ( !File.Exists( tmpBGfilename ) )
@@ -745,7 +745,7 @@ namespace LordeNor
                     {
                         McMediaElement = null;
                         McMediaElement = new MediaElement();
-                        McMediaElement.Source = new Uri( tmpBGfilename, UriKind.Relative );
+                        McMediaElement.Source = new Uri( tmpBGfilename, UriKind.Absolute );
                         McMediaElement.IsMuted = false;
                         // Each rebuild attaches a handler to a new element. The element it
                         // replaces is left with its own handler, so only the current element's end
@@ -788,7 +788,7 @@ namespace LordeNor
             // existing video is picked again.
             for ( int i = 1; i < 9; i++ )
             {
-                tmpBGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\TorreRioBGV" + tmpNum.ToString();
+                tmpBGfilename = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + "\\SolsavikLaunchBGV" + tmpNum.ToString();
                 BGfilename = tmpBGfilename + ".mp4";
                 if ( !File.Exists( BGfilename ) )
                 {

@@ -401,7 +401,7 @@ namespace LordeNor
                                     {
                                         if (System.IO.File.Exists(GetRealPath(nStr.IconPath)) == true)
                                         {
-                                            nint[] hIconA = new nint[1];
+                                            IntPtr[] hIconA = new IntPtr[1];
                                             // Big mode asks ExtractIconEx for the large icon slot
                                             // (4th argument). Small mode uses the small slot.
                                             if (GetIcon.ExtractIconEx(GetRealPath(nStr.IconPath), int.Parse(nStr.IconIndex), hIconA, null, 1) > 0)
@@ -425,7 +425,7 @@ namespace LordeNor
                                         // nothing, a fixed icon from shell32.dll is used instead.
                                         if(c1 == null)
                                         {
-                                            nint[] hIconB = new nint[1];
+                                            IntPtr[] hIconB = new IntPtr[1];
                                             GetIcon.ExtractIconEx("shell32.dll", 77, hIconB, null, 1);
 
                                             c1 = (System.Drawing.Icon.FromHandle(hIconB[0]));
@@ -451,7 +451,7 @@ namespace LordeNor
                                     {
                                         if (System.IO.File.Exists(GetRealPath(nStr.IconPath)) == true)
                                         {
-                                            nint[] hIconA = new nint[1];
+                                            IntPtr[] hIconA = new IntPtr[1];
                                             // Same extraction as the big branch, but the handle
                                             // array is passed as the small-icon argument.
                                             if (GetIcon.ExtractIconEx(GetRealPath(nStr.IconPath), int.Parse(nStr.IconIndex), null, hIconA, 1) > 0)
@@ -471,7 +471,7 @@ namespace LordeNor
 
                                         if (c1 == null)
                                         {
-                                            nint[] hIconB = new nint[1];
+                                            IntPtr[] hIconB = new IntPtr[1];
                                             GetIcon.ExtractIconEx("shell32.dll", 77, null, hIconB, 1);
 
                                             c1 = (System.Drawing.Icon.FromHandle(hIconB[0]));

@@ -3,6 +3,9 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
 using System.Windows.Interop;
 using System.Diagnostics;
 
@@ -216,6 +219,65 @@ namespace LordeNor{
 				}
 			}
 
+		}
+
+		//ボタン右クリック：そのボタンの起動設定を編集
+		private void Btn_MouseRightButtonUp(object sender, MouseButtonEventArgs e){
+			Button btn = (Button)sender;
+			int row = btn.Name[7]-0x30;
+			int col = btn.Name[6]-0x30;
+			e.Handled = true;
+
+			InterceptMouse.UnhookWindowsHookEx();
+			// InputData takes the page counted from 1 and writes the entry to data and the file.
+			InputData input = new InputData(ref this.data, this.curPage + 1, row, col);
+			input.Owner = this;
+			input.ShowDialog();
+			PopulateButtons();
+			InterceptMouse.SetHook();
+		}
+
+		//Escキーでウィンドウを隠す
+		private void Window_KeyDown(object sender, KeyEventArgs e){
+			if(e.Key == Key.Escape){
+				this.Topmost = false;
+				this.Hide();
+			}
+		}
+
+		//枠のないウィンドウを背景のドラッグで移動
+		private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e){
+			if(e.ButtonState == MouseButtonState.Pressed){
+				this.DragMove();
+			}
+		}
+
+		//大きいボタンのマウスオーバー効果（BigButtonEffect 1～7）
+		private void b_MouseEnter(object sender, MouseEventArgs e){
+			Button btn = (Button)sender;
+			// Types 1-3 scale about the centre, 4-7 about the left edge: down, up, up more.
+			double[] scales = { 0.9, 1.1, 1.2, 0.9, 1.1, 1.2, 1.3 };
+			if(BigButtonEffectType < 1 || BigButtonEffectType > 7){
+				return;
+			}
+			ScaleTransform scale = new ScaleTransform(1.0, 1.0);
+			btn.RenderTransformOrigin = new Point(BigButtonEffectType <= 3 ? 0.5 : 0.0, 0.5);
+			btn.RenderTransform = scale;
+			Panel.SetZIndex(btn, 1);	//拡大したボタンを隣のボタンより前に
+			DoubleAnimation anim = new DoubleAnimation(scales[BigButtonEffectType - 1], TimeSpan.FromMilliseconds(100));
+			scale.BeginAnimation(ScaleTransform.ScaleXProperty, anim);
+			scale.BeginAnimation(ScaleTransform.ScaleYProperty, anim);
+		}
+
+		private void b_MouseLeave(object sender, MouseEventArgs e){
+			Button btn = (Button)sender;
+			ScaleTransform scale = btn.RenderTransform as ScaleTransform;
+			Panel.SetZIndex(btn, 0);
+			if(scale != null){
+				DoubleAnimation anim = new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(100));
+				scale.BeginAnimation(ScaleTransform.ScaleXProperty, anim);
+				scale.BeginAnimation(ScaleTransform.ScaleYProperty, anim);
+			}
 		}
 
         /// <summary>

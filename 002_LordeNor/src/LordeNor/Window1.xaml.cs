@@ -1,9 +1,14 @@
+using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Security.Principal;
+using System.Threading;
 using System.Runtime.InteropServices;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
 using System.Windows.Interop;
 using System.Xml;
 
@@ -15,6 +20,78 @@ namespace LordeNor
    
     public partial class Window1 : Window
     {
+        public Window1()
+        {
+            // 二重起動防止。再起動時は "NoMutex" が渡され、前のインスタンスの解放を待って起動を続ける
+            bool noMutex = Array.IndexOf(Environment.GetCommandLineArgs(), "NoMutex") > 0;
+            mutex = new Mutex(false, "SolsavikLaunch");
+            bool owned;
+            try
+            {
+                owned = mutex.WaitOne(noMutex ? 3000 : 0, false);
+            }
+            catch (AbandonedMutexException)
+            {
+                owned = true;   // the previous instance ended without releasing it; it is ours now
+            }
+            if (!owned && !noMutex)
+            {
+                MessageBox.Show("SolsavikLaunch はすでに起動しています", "SolsavikLaunch", MessageBoxButton.OK, MessageBoxImage.Information);
+                Application.Current.Shutdown();
+                Close();    // closed before it is shown, so the application does not show it
+                return;
+            }
+
+            IsAdministrator = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            SCRwidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;      // ピクセル単位
+            SCRheight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
+
+            // 6ページ×6行×6列
+            data = new SettingData(6, 6, 6);
+            pathorg = new string[6, 6, 6];
+            StockBtnImage = new ImageSource[6, 6, 6];
+            StockBtnImageSmall = new ImageSource[6, 6, 6];
+            dire = new int[6];
+
+            InitializeComponent();
+            // ホットキー登録用のハンドルは表示前に作っておく
+            WindowHandle = new WindowInteropHelper(this).EnsureHandle();
+
+            // タスクトレイアイコン（右クリックで表示切替、左クリックでメニュー）
+            notifyIcon = new System.Windows.Forms.NotifyIcon();
+            notifyIcon.Icon = new System.Drawing.Icon(Assembly.GetExecutingAssembly().GetManifestResourceStream("LordeNor.SolsavikLaunch.ico"));
+            notifyIcon.Text = "SolsavikLaunch";
+            notifyIcon.MouseDown += notifier_MouseDown;
+            notifyIcon.Visible = true;
+
+            // ホットキー(WM_HOTKEY)の受信
+            ComponentDispatcher.ThreadPreprocessMessage += ComponentDispatcher_ThreadPreprocessMessage;
+
+            // SetUpHotKey creates SolsavikLaunch.xml from the template on the first run, so the
+            // entries are read after it.
+            SetUpHotKey();
+            data.Read();
+
+            // SetUpHotKey only reads BigButtonEffect; SettingUpdate attaches the hover handlers
+            // after the settings dialog, so they are attached here for the start.
+            if (BigButtonFlag && BigButtonEffectFlag)
+            {
+                for (int row = 0; row < 6; row++)
+                {
+                    for (int col = 0; col < 6; col++)
+                    {
+                        Button aButton = (Button)FindName("P1_Btn" + col.ToString() + row.ToString());
+                        aButton.MouseEnter += b_MouseEnter;
+                        aButton.MouseLeave += b_MouseLeave;
+                    }
+                }
+                BigButtonEffectSetFlag = true;
+            }
+
+            PopulateButtons();
+            MakeAutoExeStart();
+        }
+
         /// <summary>
         /// Runs once the window exists, since WindowInteropHelper.Handle and
         /// PresentationSource.FromVisual both need a created window.
@@ -70,12 +147,10 @@ namespace LordeNor
                     MessageBox.Show("透過したウィンドウの背後のぼかし処理でエラーが発生しました\n\nこの機能は使用しないでください", "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
-            //グローバルフックの初期設定
-            InterceptMouse.SetHook();
             //INI書出し直前にウィンドウを非表示にするデリゲートを登録
             InterceptMouse.showhide = this.ShowWindow;
-            // The delegates are assigned before the second SetHook call, so hooks started from
-            // here can reach ShowWindow and ScrolIcons.
+            // The delegates are assigned before SetHook, so hooks started from here can reach
+            // ShowWindow and ScrolIcons.
             InterceptMouse.scrolIcon = this.ScrolIcons;
             //マウスフック開始
             InterceptMouse.SetHook();

@@ -89,7 +89,6 @@ namespace LordeNor
             }
 
             PopulateButtons();
-            MakeAutoExeStart();
         }
 
         /// <summary>
@@ -175,6 +174,10 @@ namespace LordeNor
             CopyWinXsize = this.Width;
             // Width and Height are in device-independent units, not pixels.
             CopyWinYsize = this.Height;
+
+            //起動時自動実行。Run here, not in the constructor: each entry hides the launcher, and a
+            // Hide before the first Show would keep the window, this handler and the hooks from starting.
+            MakeAutoExeStart();
         }
         
         /// <summary>

@@ -11,35 +11,35 @@ namespace Vestris.ResourceLib
     {
         public DialogResource() : base(new ResourceId(5)) { }
 
-        public override string ToString() { return RcText.Dialog(Name, data); }
+        protected override string Decode() { return RcText.Dialog(Name, data); }
     }
 
     public class MenuResource : Resource
     {
         public MenuResource() : base(new ResourceId(4)) { }
 
-        public override string ToString() { return RcText.Menu(Name, data); }
+        protected override string Decode() { return RcText.Menu(Name, data); }
     }
 
     public class StringResource : Resource
     {
         public StringResource() : base(new ResourceId(6)) { }
 
-        public override string ToString() { return RcText.StringTable(Name, data); }
+        protected override string Decode() { return RcText.StringTable(Name, data); }
     }
 
     public class AcceleratorResource : Resource
     {
         public AcceleratorResource() : base(new ResourceId(9)) { }
 
-        public override string ToString() { return RcText.Accelerators(Name, data); }
+        protected override string Decode() { return RcText.Accelerators(Name, data); }
     }
 
     public class VersionResource : Resource
     {
         public VersionResource() : base(new ResourceId(16)) { }
 
-        public override string ToString() { return RcText.Version(Name, data); }
+        protected override string Decode() { return RcText.Version(Name, data); }
     }
 
     public class ManifestResource : Resource

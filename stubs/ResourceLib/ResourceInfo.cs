@@ -77,6 +77,7 @@ namespace Vestris.ResourceLib
     {
         private readonly ResourceId type;
         protected byte[] data = new byte[0];
+        private string text;
 
         protected Resource(ResourceId type)
         {
@@ -130,6 +131,18 @@ namespace Vestris.ResourceLib
                     type.TypeName, Name, Language, filename));
             Language = found.Language;
             data = found.data;
+            text = Decode();
+        }
+
+        /// <summary>The RC text of a text-like kind, made from the bytes when they load, so that a bad resource fails there.</summary>
+        protected virtual string Decode()
+        {
+            return null;
+        }
+
+        public override string ToString()
+        {
+            return text ?? base.ToString();
         }
     }
 

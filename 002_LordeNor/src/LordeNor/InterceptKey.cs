@@ -32,10 +32,8 @@ namespace LordeNor
             public IntPtr dwExtraInfo;
         }
 
-        private delegate IntPtr LowLevelKeyboardProc(int nCode, IntPtr wParam, IntPtr lParam);
-
         // Held in a static field so the collector keeps the callback while the hook lives.
-        private static readonly LowLevelKeyboardProc proc = HookCallback;
+        private static readonly LowLevelHook.Proc proc = HookCallback;
         private static IntPtr hookID = IntPtr.Zero;
 
         // The tracked key now held (0 none), whether it is still a lone tap, and the last tap.
@@ -44,26 +42,12 @@ namespace LordeNor
         private static int lastTapId;
         private static uint lastTapTime;
 
-        [DllImport("user32.dll", SetLastError = true)]
-        private static extern IntPtr SetWindowsHookEx(int idHook, LowLevelKeyboardProc lpfn, IntPtr hMod, uint dwThreadId);
-
-        [DllImport("user32.dll", EntryPoint = "UnhookWindowsHookEx", SetLastError = true)]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool UnhookHook(IntPtr hhk);
-
-        [DllImport("user32.dll")]
-        private static extern IntPtr CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
-
-        [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
-        private static extern IntPtr GetModuleHandle(string lpModuleName);
-
         /// <summary>
         /// Starts the hook. A hook already set is removed first, so there is only ever one.
         /// </summary>
         public static void SetHook()
         {
-            UnhookWindowsHookEx();
-            hookID = SetWindowsHookEx(WH_KEYBOARD_LL, proc, GetModuleHandle(null), 0);
+            LowLevelHook.Set(ref hookID, WH_KEYBOARD_LL, proc);
         }
 
         /// <summary>
@@ -71,11 +55,7 @@ namespace LordeNor
         /// </summary>
         public static void UnhookWindowsHookEx()
         {
-            if (hookID != IntPtr.Zero)
-            {
-                UnhookHook(hookID);
-                hookID = IntPtr.Zero;
-            }
+            LowLevelHook.Remove(ref hookID);
         }
 
         /// <summary>
@@ -147,7 +127,7 @@ namespace LordeNor
                     }
                 }
             }
-            return CallNextHookEx(hook, nCode, wParam, lParam);
+            return LowLevelHook.CallNextHookEx(hook, nCode, wParam, lParam);
         }
     }
 }

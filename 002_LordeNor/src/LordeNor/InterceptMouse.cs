@@ -37,32 +37,16 @@ namespace LordeNor
             public IntPtr dwExtraInfo;
         }
 
-        private delegate IntPtr LowLevelMouseProc(int nCode, IntPtr wParam, IntPtr lParam);
-
         // Held in a static field so the collector keeps the callback while the hook lives.
-        private static readonly LowLevelMouseProc proc = HookCallback;
+        private static readonly LowLevelHook.Proc proc = HookCallback;
         private static IntPtr hookID = IntPtr.Zero;
-
-        [DllImport("user32.dll", SetLastError = true)]
-        private static extern IntPtr SetWindowsHookEx(int idHook, LowLevelMouseProc lpfn, IntPtr hMod, uint dwThreadId);
-
-        [DllImport("user32.dll", EntryPoint = "UnhookWindowsHookEx", SetLastError = true)]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool UnhookHook(IntPtr hhk);
-
-        [DllImport("user32.dll")]
-        private static extern IntPtr CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
-
-        [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
-        private static extern IntPtr GetModuleHandle(string lpModuleName);
 
         /// <summary>
         /// Starts the hook. A hook already set is removed first, so there is only ever one.
         /// </summary>
         public static void SetHook()
         {
-            UnhookWindowsHookEx();
-            hookID = SetWindowsHookEx(WH_MOUSE_LL, proc, GetModuleHandle(null), 0);
+            LowLevelHook.Set(ref hookID, WH_MOUSE_LL, proc);
         }
 
         /// <summary>
@@ -70,11 +54,7 @@ namespace LordeNor
         /// </summary>
         public static void UnhookWindowsHookEx()
         {
-            if (hookID != IntPtr.Zero)
-            {
-                UnhookHook(hookID);
-                hookID = IntPtr.Zero;
-            }
+            LowLevelHook.Remove(ref hookID);
         }
 
         private static IntPtr HookCallback(int nCode, IntPtr wParam, IntPtr lParam)
@@ -104,7 +84,7 @@ namespace LordeNor
                     }
                 }
             }
-            return CallNextHookEx(hook, nCode, wParam, lParam);
+            return LowLevelHook.CallNextHookEx(hook, nCode, wParam, lParam);
         }
     }
 }

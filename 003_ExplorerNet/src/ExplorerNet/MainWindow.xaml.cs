@@ -97,7 +97,7 @@ namespace ExplorerNet
             win.CopyTxt = Clipboard.GetText();
             win.cpypath = this.FolderTextBox.Text;
             win.Owner = this;
-            win.Show();
+            win.ShowDialog();
         }
     }
 }

@@ -505,8 +505,8 @@ namespace LordeNor
                 UInt32 mods = 0;
 
                 XmlNode HotKeyMod = element.SelectSingleNode("//Setting/HotKeyMod");
-                // Modifier mask is stored as hex with one nibble per key: 0x0001 Alt, 0x0010 Ctrl,
-                // 0x0100 Shift, 0x1000 Win. For example, "0101" means Alt+Shift.
+                // Modifier mask is stored as hex with one nibble per key: 0x0001 Shift, 0x0010 Ctrl,
+                // 0x0100 Alt, 0x1000 Win. For example, "0101" means Alt+Shift.
                 mods = UInt32.Parse(HotKeyMod.InnerText, System.Globalization.NumberStyles.HexNumber);
 
                 if ((mods & 0x0001) == 0x0001)
@@ -545,7 +545,7 @@ namespace LordeNor
 
                 XmlNode MouseGestureMod = element.SelectSingleNode("//Setting/EdgeClick");
                 // Edge-click mask uses the same nibble layout: 0x0001 checkBox6 (top), 0x0010
-                // checkBox7 (right), 0x0100 checkBox8 (left), 0x1000 checkBox9 (bottom).
+                // checkBox7 (bottom), 0x0100 checkBox8 (left), 0x1000 checkBox9 (right).
                 spmods = UInt32.Parse(MouseGestureMod.InnerText, System.Globalization.NumberStyles.HexNumber);
                 if ((spmods & 0x0001) == 0x0001)
                 {
@@ -906,7 +906,7 @@ namespace LordeNor
                         mods = mods | 0x1000;
                     }
 
-                    // Written as four hex digits, e.g. Alt+Ctrl becomes "0011", the same form the
+                    // Written as four hex digits, e.g. Shift+Ctrl becomes "0011", the same form the
                     // loader parses.
                     HotKeyMod.InnerText = mods.ToString("X4");
 

@@ -838,9 +838,9 @@ namespace LordeNor
                         // Dividing by the DPI scale turns cursor pixels into WPF units. The window
                         // is then shifted back by half the cell count in cell widths of Width / 6,
                         // so the cursor lands over the centre of the grid. For example, with Width
-                        // 288 and Row 6, the shift is 48 * 3 = 144.
-                        Left = point.X / DPIscaleX - ( ( Width / 6.0 ) * ( data.Row / 2.0 ) );
-                        Top = point.Y / DPIscaleY - ( ( Width / 6.0 ) * ( data.Col / 2.0 ) );
+                        // 288 and Col 6, the shift is 48 * 3 = 144.
+                        Left = point.X / DPIscaleX - ( ( Width / 6.0 ) * ( data.Col / 2.0 ) );
+                        Top = point.Y / DPIscaleY - ( ( Width / 6.0 ) * ( data.Row / 2.0 ) );
 
                         Topmost = true;
                         Show();

@@ -181,8 +181,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CopyThenPasteIntoEitherInput()
+		public void PasteFromAnEmptyClipboardShowsAnErrorThenCopyThenPasteFillsEitherInput()
 		{
+			Clipboard.Clear();
+			Get<TextBox>("textBox1").Text = "1";
+			Assert.Equal(new[] { "エラー" }, Press("button3"));
+			Assert.Equal(new[] { "エラー" }, Press("button4"));
+			Assert.Equal("1", Get<TextBox>("textBox1").Text);
+
 			Get<TextBox>("textBox3").Text = "579";
 			Press("button2");
 			Press("button3");
@@ -293,12 +299,13 @@ namespace Tests
 			}
 			try
 			{
+				var before = new HashSet<int>(Process.GetProcesses().Select(p => p.Id));
 				Press("button9");
 				Process started = null;
 				for (int i = 0; i < 50 && started == null; ++i)
 				{
 					System.Threading.Thread.Sleep(100);
-					started = Process.GetProcesses().FirstOrDefault(p => CommandLine(p.Id).Contains("UMEC.exe"));
+					started = Process.GetProcesses().FirstOrDefault(p => !before.Contains(p.Id) && CommandLine(p.Id).Split('\0').Contains(companion));
 				}
 				Assert.NotNull(started);
 				started.Kill();

@@ -870,7 +870,7 @@ namespace BigInt
 		private void button3_Click(object sender, System.EventArgs e)
 		{
 			IDataObject cpydata = Clipboard.GetDataObject();
-			if (cpydata.GetDataPresent(DataFormats.Text))
+			if (cpydata != null && cpydata.GetDataPresent(DataFormats.Text))
 			{
 				this.textBox1.Text = (string)cpydata.GetData(DataFormats.Text);
 			}
@@ -888,7 +888,7 @@ namespace BigInt
 		private void button4_Click(object sender, System.EventArgs e)
 		{
 			IDataObject cpydata = Clipboard.GetDataObject();
-			if (cpydata.GetDataPresent(DataFormats.Text))
+			if (cpydata != null && cpydata.GetDataPresent(DataFormats.Text))
 			{
 				this.textBox2.Text = (string)cpydata.GetData(DataFormats.Text);
 			}

@@ -269,6 +269,9 @@ namespace Tests
 			Assert.Equal(new byte[] { 0x40, 0, 0xC8, 0x80 }, Dumped.Take(4));
 			Select(Row("RT_MANIFEST", "1"));
 			Assert.Contains("\n  <assemblyIdentity name=\"Test\" version=\"1.0.0.0\" />", Shown);
+			// UTF-16 (BOM FF FE): the final '>' keeps its zero byte.
+			Select(Row("RT_MANIFEST", "2"));
+			Assert.Contains("\n  <assemblyIdentity name=\"Wide\" version=\"2.0.0.0\" />", Shown);
 			Assert.Empty(boxes);
 		}
 
@@ -316,6 +319,14 @@ namespace Tests
 			Assert.Equal(10, List.Columns[2].Width);
 			Get<CheckBox>("checkBox4").Checked = false;
 			Assert.Equal(125, List.Columns[0].Width);
+		}
+
+		[Fact]
+		public void DumpSitsBelowTheTextBesideTheList()
+		{
+			var viewer = form.Controls.OfType<ByteViewer>().Single();
+			Rectangle list = Get<ListView>("listView1").Bounds, text = Get<TextBox>("textBox2").Bounds;
+			Assert.True(viewer.Top >= text.Bottom && viewer.Left >= list.Right, viewer.Bounds + " " + list + " " + text);
 		}
 
 		[Fact]

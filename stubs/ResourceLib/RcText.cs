@@ -51,9 +51,11 @@ namespace Vestris.ResourceLib
         {
             get
             {
+                // Trailing zeros are cut a whole character at a time: two bytes for UTF-16 (BOM FF FE).
+                int step = data.Length >= 2 && data[0] == 0xFF && data[1] == 0xFE ? 2 : 1;
                 int n = data.Length;
-                while (n > 0 && data[n - 1] == 0)
-                    n--;
+                while (n >= step && data[n - 1] == 0 && data[n - step] == 0)
+                    n -= step;
                 XmlDocument doc = new XmlDocument();
                 doc.Load(new MemoryStream(data, 0, n));
                 return doc;

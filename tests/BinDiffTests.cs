@@ -118,6 +118,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ClosingDuringAShownDiffEndsItWithoutFillingTheWindow()
+		{
+			byte[] b1 = new byte[1 << 20], b2 = Enumerable.Repeat((byte)1, 1 << 20).ToArray();
+			var ended = new ManualResetEvent(false);
+			DiffWriter.ThreadEndedEventHandler onEnded = () => ended.Set();
+			DiffWriter.ThreadEnded += onEnded;
+			try
+			{
+				using (var form = new MainWindow())
+				{
+					form.Show();
+					string report = Start(form, b1, b2, 16, true);
+					Assert.False(WaitEnded(form, 300));
+					form.Close();
+					Assert.True(ended.WaitOne(10000));
+					Assert.Equal("", form.textBox1.Text);
+					Assert.True(File.Exists(report));
+				}
+			}
+			finally
+			{
+				DiffWriter.ThreadEnded -= onEnded;
+			}
+		}
+
+		[Fact]
 		public void BlockSpanBoundsSearchAfterFirstMatch()
 		{
 			// 40 bytes inserted after the first row: the second row now lies 40 bytes further on.

@@ -64,9 +64,13 @@ namespace BinDiff
 
         private void MainWindow_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The worker is a foreground thread: a running diff is stopped so the process can end.
+            // The worker is a foreground thread: a running diff is stopped so the process can end,
+            // without first showing its partial report in this closing window.
             if (!buttonStart.Enabled)
+            {
+                checkBox1.Checked = false;
                 DiffWriter.Stop();
+            }
         }
     }
 }

@@ -94,9 +94,12 @@ namespace Tests
 			using (var form = new MainWindow())
 			{
 				form.Show();
+				int fillThread = -1;
+				form.textBox1.TextChanged += (s, e) => fillThread = Thread.CurrentThread.ManagedThreadId;
 				string report = Start(form, Base, Changed(), 16, true);
 				Assert.True(WaitEnded(form, 10000));
 				Assert.Equal(string.Join(Environment.NewLine, ChangedReport) + Environment.NewLine, form.textBox1.Text);
+				Assert.Equal(Thread.CurrentThread.ManagedThreadId, fillThread);
 				Assert.False(File.Exists(report));
 			}
 		}

@@ -197,8 +197,8 @@ namespace BinDiff
             writeParams.Fs2.Close();
             writeParams.Fs1.Close();
 
-            // This runs on the worker thread, so the form's controls are touched from outside the
-            // UI thread.
+            // This runs on the worker thread: the report is read here and put into the window on
+            // the form's own thread.
             if (form.checkBox1.Checked)
             {
                 try
@@ -206,8 +206,11 @@ namespace BinDiff
                     using (StreamReader sr = new StreamReader(writeParams.FsDiff.Name))
                     {
                         string str = sr.ReadToEnd();
-                        form.textBox1.Text = str;
-                        form.textBox1.Select(0, 0);
+                        form.Invoke(new MethodInvoker(delegate
+                        {
+                            form.textBox1.Text = str;
+                            form.textBox1.Select(0, 0);
+                        }));
                     }
                 }
                 catch (Exception ex)

@@ -58,8 +58,16 @@ namespace BinDiff
         private void DiffWriter_ThreadEnded()
         {
             DiffWriter.ThreadEnded -= DiffWriter_ThreadEnded;
-            if (IsHandleCreated && !IsDisposed)
-                BeginInvoke(new MethodInvoker(delegate { buttonStart.Enabled = true; }));
+            // The handle can be destroyed between the check and BeginInvoke when the window closes
+            // during a run: a window that is gone is not updated.
+            try
+            {
+                if (IsHandleCreated && !IsDisposed)
+                    BeginInvoke(new MethodInvoker(delegate { buttonStart.Enabled = true; }));
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void MainWindow_FormClosing(object sender, FormClosingEventArgs e)

@@ -105,6 +105,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void KeepsReportFileWhenShowingItFails()
+		{
+			using (var form = new MainWindow())
+			{
+				form.Show();
+				form.textBox1.TextChanged += (s, e) => { throw new InvalidOperationException("fill failed"); };
+				string report = Start(form, Base, Changed(), 16, true);
+				// The worker's error box is closed on its own thread once it is shown.
+				var sw = Stopwatch.StartNew();
+				while (!Find<Button>(form, "buttonStart").Enabled && sw.ElapsedMilliseconds < 10000)
+				{
+					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+						f.BeginInvoke(new MethodInvoker(f.Close));
+					Application.DoEvents();
+					Thread.Sleep(50);
+				}
+				Assert.True(Find<Button>(form, "buttonStart").Enabled);
+				Assert.Equal(ChangedReport, File.ReadAllLines(report));
+			}
+		}
+
+		[Fact]
 		public void StopEndsLongDiff()
 		{
 			// No row of file 1 ever matches, so each row scans all of file 2: hours to finish.

@@ -124,78 +124,88 @@ namespace BinDiff
             int i;
             WriteDiffParams writeParams = (WriteDiffParams)obj;
             StreamWriter swDiff = new StreamWriter(writeParams.FsDiff);
-            // Both files are read whole into byte arrays, which cannot hold more than 0x7FFFFFFF
-            // bytes; a larger file, or a read returning fewer bytes than the length, leaves the
-            // report empty.
-            if (writeParams.Fs1.Length <= 0x7FFFFFFF)
+            try
             {
-                byte[] buf1 = new byte[writeParams.Fs1.Length];
-                if (writeParams.Fs1.Read(buf1, 0, buf1.Length) == buf1.Length)
+                // Both files are read whole into byte arrays, which cannot hold more than 0x7FFFFFFF
+                // bytes; a larger file, or a read returning fewer bytes than the length, leaves the
+                // report empty.
+                if (writeParams.Fs1.Length <= 0x7FFFFFFF)
                 {
-                    if ((writeParams.Fs2.Length <= 0x7FFFFFFF))
+                    byte[] buf1 = new byte[writeParams.Fs1.Length];
+                    if (writeParams.Fs1.Read(buf1, 0, buf1.Length) == buf1.Length)
                     {
-                        byte[] buf2 = new byte[writeParams.Fs2.Length];
-                        if (writeParams.Fs2.Read(buf2, 0, buf2.Length) == buf2.Length)
+                        if ((writeParams.Fs2.Length <= 0x7FFFFFFF))
                         {
-                            int nPos2 = 0;
-                            bool bFoundFirstEqual = false;
-
-                            for (int nPos1 = 0; nPos1 < buf1.Length; nPos1 += 16)
+                            byte[] buf2 = new byte[writeParams.Fs2.Length];
+                            if (writeParams.Fs2.Read(buf2, 0, buf2.Length) == buf2.Length)
                             {
-                                // Stop() only sets a flag; it is checked once per row here and in
-                                // the trailing loop, so the report ends at a row boundary and the
-                                // streams are still closed and ThreadEnded still raised.
-                                if (m_bStop)
-                                    break;
+                                int nPos2 = 0;
+                                bool bFoundFirstEqual = false;
 
-                                int nBytesToCompare = buf1.Length - nPos1;
-                                if (nBytesToCompare > 16)
-                                    nBytesToCompare = 16;
-
-                                // Rows of file 1 are matched in order and nPos2 only moves
-                                // forward, so matches never cross; bytes of file 2 skipped between
-                                // nPos2 and the match are written as added rows before the equal
-                                // row.
-                                int nResult = FindBlock(nPos1, nPos2, buf1, buf2, nBytesToCompare, bFoundFirstEqual);
-                                if (nResult >= 0)
+                                for (int nPos1 = 0; nPos1 < buf1.Length; nPos1 += 16)
                                 {
-                                    for (i = nPos2; i < nResult; i += 16)
+                                    // Stop() only sets a flag; it is checked once per row here and in
+                                    // the trailing loop, so the report ends at a row boundary and the
+                                    // streams are still closed and ThreadEnded still raised.
+                                    if (m_bStop)
+                                        break;
+
+                                    int nBytesToCompare = buf1.Length - nPos1;
+                                    if (nBytesToCompare > 16)
+                                        nBytesToCompare = 16;
+
+                                    // Rows of file 1 are matched in order and nPos2 only moves
+                                    // forward, so matches never cross; bytes of file 2 skipped between
+                                    // nPos2 and the match are written as added rows before the equal
+                                    // row.
+                                    int nResult = FindBlock(nPos1, nPos2, buf1, buf2, nBytesToCompare, bFoundFirstEqual);
+                                    if (nResult >= 0)
                                     {
-                                        WriteBlockAdded(i, buf2, nResult - i > 16 ? 16 : nResult - i, swDiff);
+                                        for (i = nPos2; i < nResult; i += 16)
+                                        {
+                                            WriteBlockAdded(i, buf2, nResult - i > 16 ? 16 : nResult - i, swDiff);
+                                        }
+
+                                        WriteBlockEqual(nPos1, nResult, buf1, nBytesToCompare, swDiff);
+                                        bFoundFirstEqual = true;
+                                        // The next search starts right after the matched bytes, e.g. a
+                                        // match at 0x20 for a 16-byte row moves nPos2 to 0x30.
+                                        nPos2 = nResult + nBytesToCompare;
                                     }
-
-                                    WriteBlockEqual(nPos1, nResult, buf1, nBytesToCompare, swDiff);
-                                    bFoundFirstEqual = true;
-                                    // The next search starts right after the matched bytes, e.g. a
-                                    // match at 0x20 for a 16-byte row moves nPos2 to 0x30.
-                                    nPos2 = nResult + nBytesToCompare;
+                                    else
+                                    {
+                                        WriteBlockRemoved(nPos1, buf1, nBytesToCompare, swDiff);
+                                    }
                                 }
-                                else
+
+                                // Whatever of file 2 follows the last match is written as added rows,
+                                // at most 16 bytes each; a stop request ends this loop too.
+                                for (i = nPos2; i < buf2.Length; i += 16)
                                 {
-                                    WriteBlockRemoved(nPos1, buf1, nBytesToCompare, swDiff);
+                                    if (m_bStop)
+                                        break;
+
+                                    WriteBlockAdded(i, buf2, (buf2.Length - i) > 16 ? 16 : buf2.Length - i, swDiff);
                                 }
-                            }
-
-                            // Whatever of file 2 follows the last match is written as added rows,
-                            // at most 16 bytes each; a stop request ends this loop too.
-                            for (i = nPos2; i < buf2.Length; i += 16)
-                            {
-                                if (m_bStop)
-                                    break;
-
-                                WriteBlockAdded(i, buf2, (buf2.Length - i) > 16 ? 16 : buf2.Length - i, swDiff);
                             }
                         }
                     }
-                }
 
+                }
+                // The writer is closed before the report is reopened by name below, so all buffered
+                // text is on disk when it is read back.
+                swDiff.Close();
             }
-            // The writer is closed before the report is reopened by name below, so all buffered
-            // text is on disk when it is read back.
-            swDiff.Close();
-            writeParams.FsDiff.Close();
-            writeParams.Fs2.Close();
-            writeParams.Fs1.Close();
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message + Environment.NewLine + Environment.NewLine + "差分の作成を中断します", "エラーが発生しました", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                writeParams.FsDiff.Close();
+                writeParams.Fs2.Close();
+                writeParams.Fs1.Close();
+            }
 
             // This runs on the worker thread: the report is read here and put into the window on
             // the form's own thread.
@@ -212,14 +222,14 @@ namespace BinDiff
                             form.textBox1.Select(0, 0);
                         }));
                     }
+                    // The file is deleted once the report is shown in the window; if reading or
+                    // showing it failed, it is kept for the editor that the message names.
+                    File.Delete(writeParams.FsDiff.Name);
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message + Environment.NewLine + Environment.NewLine + "テキスト表示処理を中断します" + Environment.NewLine + "差分保存ファイルを別途テキストエディタで開いてください", "エラーが発生しました", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                // When the report is shown in the window the file is deleted afterwards, even if
-                // reading it failed.
-                File.Delete(writeParams.FsDiff.Name);
             }
             if (ThreadEnded != null)
                 ThreadEnded();

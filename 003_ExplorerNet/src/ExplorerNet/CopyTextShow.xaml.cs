@@ -300,9 +300,9 @@ namespace ExplorerNet
 
                 try
                 {
-                    // SVSFIsXML makes SAPI parse the text as XML markup instead of reading it
-                    // literally.
-                    SpeechVoiceSpeakFlags flags = SpeechVoiceSpeakFlags.SVSFIsXML;
+                    // SVSFIsNotXML makes SAPI read the text literally, as playback does, instead of
+                    // parsing it as XML markup.
+                    SpeechVoiceSpeakFlags flags = SpeechVoiceSpeakFlags.SVSFIsNotXML;
                     SpeechStreamFileMode mode = SpeechStreamFileMode.SSFMCreateForWrite;
 
                     FileStream = new SpFileStream();

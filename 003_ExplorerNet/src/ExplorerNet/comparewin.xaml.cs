@@ -457,9 +457,8 @@ namespace ExplorerNet
                     dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
                     dialog.Cancelable = true;
                     TaskDialogResult res = dialog.Show();
-                    // Only an explicit No cancels. Cancelling the dialog returns a result other
-                    // than No, so the list is still rebuilt.
-                    if (res == TaskDialogResult.No)
+                    // Only an explicit Yes rebuilds; No, Escape or closing the dialog keeps the list.
+                    if (res != TaskDialogResult.Yes)
                     {
                         return;
                     }
@@ -574,7 +573,7 @@ namespace ExplorerNet
                     dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
                     dialog.Cancelable = true;
                     TaskDialogResult res = dialog.Show();
-                    if (res == TaskDialogResult.No)
+                    if (res != TaskDialogResult.Yes)
                     {
                         return;
                     }
@@ -748,37 +747,59 @@ namespace ExplorerNet
             // built.
             textBlock1.Visibility = System.Windows.Visibility.Visible;
             IsEnabled = false;
+            string UnreadFiles = string.Empty;
             //リストビューに表示
             foreach (var file in sortedFolder)
             {
                 string filename1 = file.GetDisplayName(DisplayNameType.FileSystemPath);
                 string ShaValue = string.Empty;
-                using (var fs = new FileStream(filename1, FileMode.Open, FileAccess.Read))
+                try
                 {
-                    var sr = new byte[fs.Length];
-                    fs.Read(sr, 0, sr.Length);
-                    fs.Close();
-                    using (SHA1CryptoServiceProvider SHA1Managed = new SHA1CryptoServiceProvider())
+                    using (var fs = new FileStream(filename1, FileMode.Open, FileAccess.Read))
                     {
-                        byte[] sha1bytes = SHA1Managed.ComputeHash(sr);
-                        // 16進数文字列に変換
-                        ShaValue = BitConverter.ToString(sha1bytes).ToLower().Replace("-", "");
-                        SHA1Managed.Clear();
+                        var sr = new byte[fs.Length];
+                        fs.Read(sr, 0, sr.Length);
+                        fs.Close();
+                        using (SHA1CryptoServiceProvider SHA1Managed = new SHA1CryptoServiceProvider())
+                        {
+                            byte[] sha1bytes = SHA1Managed.ComputeHash(sr);
+                            // 16進数文字列に変換
+                            ShaValue = BitConverter.ToString(sha1bytes).ToLower().Replace("-", "");
+                            SHA1Managed.Clear();
+                        }
                     }
                 }
-                // Column 0 holds the shell Default display name, not the file-system name.
-                // Matching against the other list and the Path.Combine calls later use this
-                // string, so the two names must agree for those lookups to work.
-                int addResult = listView1.Items.Add(new string[] { file.GetDisplayName(DisplayNameType.Default), ShaValue });
+                catch (System.Exception)
+                {
+                    //読めないファイル(ロック中など)はリストから除外し、後でまとめて通知
+                    UnreadFiles += Path.GetFileName(filename1) + "\n";
+                    continue;
+                }
+                // Column 0 holds the file-system name with its extension, which matching against
+                // the other list and the Path.Combine calls later rely on.
+                int addResult = listView1.Items.Add(new string[] { Path.GetFileName(filename1), ShaValue });
                 // Items.Add returns the new item's index, so this is 0 only for the first item.
                 // The UI is pumped once so the first row and the "処理中..." banner get painted; the
                 // rest of the loop runs without yielding.
                 if (addResult == 0) { DoEvents(); }
             }
-            // The window is re-enabled only when the loop finishes normally. If a FileStream
-            // throws partway, IsEnabled stays false and the banner stays visible.
+            // Files that cannot be read were skipped above, so the loop always finishes and the
+            // window is re-enabled before they are reported.
             IsEnabled = true;
             textBlock1.Visibility = System.Windows.Visibility.Hidden;
+            if (UnreadFiles.Length > 0)
+            {
+                TaskDialog dialog = new TaskDialog();
+                dialog.StandardButtons = TaskDialogStandardButtons.Ok;
+                dialog.InstructionText = "読み込めないファイルをリストから除外しました";
+                dialog.Caption = "PortableExplorer エラー";
+                dialog.Text = UnreadFiles;
+                dialog.OwnerWindowHandle = new WindowInteropHelper(this).Handle;
+                dialog.Icon = TaskDialogStandardIcon.Error;
+                dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
+                dialog.Cancelable = true;
+                dialog.Show();
+            }
         }
         //--右リスト再作成-------------------
         private void MakeFolderList2()
@@ -817,26 +838,36 @@ namespace ExplorerNet
 
             textBlock1.Visibility = System.Windows.Visibility.Visible;
             IsEnabled = false;
+            string UnreadFiles = string.Empty;
             //リストビューに表示
             foreach (var file in sortedFolder)
             {
                 string filename1 = file.GetDisplayName(DisplayNameType.FileSystemPath);
-                string filename2 = file.GetDisplayName(DisplayNameType.Default);
+                string filename2 = Path.GetFileName(filename1);
                 string ShaValue = string.Empty;
                 string matchTxt = string.Empty;
                 //ハッシュ値を取得(ファイルが存在するので)
-                using (var fs = new FileStream(filename1, FileMode.Open, FileAccess.Read))
+                try
                 {
-                    var sr = new byte[fs.Length];
-                    fs.Read(sr, 0, sr.Length);
-                    fs.Close();
-                    using (SHA1CryptoServiceProvider SHA1Managed = new SHA1CryptoServiceProvider())
+                    using (var fs = new FileStream(filename1, FileMode.Open, FileAccess.Read))
                     {
-                        byte[] sha1bytes = SHA1Managed.ComputeHash(sr);
-                        // 16進数文字列に変換
-                        ShaValue = BitConverter.ToString(sha1bytes).ToLower().Replace("-", "");
-                        SHA1Managed.Clear();
+                        var sr = new byte[fs.Length];
+                        fs.Read(sr, 0, sr.Length);
+                        fs.Close();
+                        using (SHA1CryptoServiceProvider SHA1Managed = new SHA1CryptoServiceProvider())
+                        {
+                            byte[] sha1bytes = SHA1Managed.ComputeHash(sr);
+                            // 16進数文字列に変換
+                            ShaValue = BitConverter.ToString(sha1bytes).ToLower().Replace("-", "");
+                            SHA1Managed.Clear();
+                        }
                     }
+                }
+                catch (System.Exception)
+                {
+                    //読めないファイル(ロック中など)はリストから除外し、後でまとめて通知
+                    UnreadFiles += Path.GetFileName(filename1) + "\n";
+                    continue;
                 }
                 //左リストの中を検索
                 for (int j = 0; j < listView1.Items.Count; j++)
@@ -906,6 +937,19 @@ namespace ExplorerNet
             }
             IsEnabled = true;
             textBlock1.Visibility = System.Windows.Visibility.Hidden;
+            if (UnreadFiles.Length > 0)
+            {
+                TaskDialog dialog = new TaskDialog();
+                dialog.StandardButtons = TaskDialogStandardButtons.Ok;
+                dialog.InstructionText = "読み込めないファイルをリストから除外しました";
+                dialog.Caption = "PortableExplorer エラー";
+                dialog.Text = UnreadFiles;
+                dialog.OwnerWindowHandle = new WindowInteropHelper(this).Handle;
+                dialog.Icon = TaskDialogStandardIcon.Error;
+                dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
+                dialog.Cancelable = true;
+                dialog.Show();
+            }
         }
         //--左リスト項目クリア----------------
         private void List1Clearbutton_Click(object sender, RoutedEventArgs e)

@@ -10,6 +10,7 @@ namespace SpeechLib
     public enum SpeechVoiceSpeakFlags
     {
         SVSFDefault = 0,
-        SVSFIsXML = 8
+        SVSFIsXML = 8,
+        SVSFIsNotXML = 16
     }
 }

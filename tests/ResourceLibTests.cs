@@ -187,6 +187,8 @@ namespace Tests
 			// An all-digit name stays a name (kind 0), as does a named type's name.
 			Assert.Equal(new[] { "RT_RCDATA", "123", "0", "3", Lang(0x411) }, Cells(Row("RT_RCDATA", "123")));
 			Assert.Equal("0", Row("MYTYPE", "DATA1").SubItems[2].Text);
+			// A language that is no known culture keeps its number, and the list goes on past it.
+			Assert.Equal(new[] { "RT_RCDATA", "ODD", "0", "1", "64575" }, Cells(Rows.Single(i => i.SubItems[1].Text == "ODD")));
 			Assert.Equal("2A", Row("RT_STRING", "1", 0x411).SubItems[3].Text);
 			Assert.Equal("34", Row("RT_STRING", "1", 0x409).SubItems[3].Text);
 			Assert.Equal(Color.FromArgb(0xf0, 0xff, 0xf0), Row("RT_MANIFEST", "1").BackColor);
@@ -307,6 +309,10 @@ namespace Tests
 			Assert.Equal(Rows.Select(i => i.SubItems[1].Text).OrderBy(t => t), Rows.Select(i => i.SubItems[1].Text));
 			click.Invoke(List, new object[] { new ColumnClickEventArgs(3) });
 			Assert.Equal(Rows.Select(i => i.SubItems[3].Text).OrderByDescending(t => t), Rows.Select(i => i.SubItems[3].Text));
+			// Names listed with the filter on are not followed by "なし".
+			Open(files.Net);
+			Assert.Contains("Data.logo.png\r\nData.notes\r\n", Shown);
+			Assert.DoesNotContain("なし", Shown);
 			// .NET rows have no language column.
 			Get<CheckBox>("checkBox3").Checked = false;
 			Open(files.Net);

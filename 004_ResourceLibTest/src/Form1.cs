@@ -48,6 +48,9 @@ namespace ResourceLibTest
         [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern bool FreeLibrary(IntPtr hModule);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         /// <summary>
         /// The name is an IntPtr so it can carry either a pointer to an ANSI string or an integer
         /// ID of 0xFFFF or less, which the API takes as an ordinal.
@@ -151,10 +154,11 @@ namespace ResourceLibTest
             //コマンドライン引数でファイル指定
             string[] cmdLine = Environment.GetCommandLineArgs();
             // args[0] is the program path. Only the first argument after it is used, and any
-            // others are ignored.
+            // others are ignored. It is made absolute, since the dump and save handlers move the
+            // current directory.
             if (cmdLine.Length >= 2)
             {
-                textBox1.Text = cmdLine[1];
+                textBox1.Text = Path.GetFullPath(cmdLine[1]);
                 ShowResList();
             }
 
@@ -423,7 +427,8 @@ namespace ResourceLibTest
                                 }
                             }
                         }
-                        if (count == 0)
+                        // "なし" only when no name was listed after the heading.
+                        if (textBox2.Text.EndsWith("埋め込みリソース：\r\n"))
                             textBox2.Text += "なし";
                     }
                 }
@@ -454,9 +459,16 @@ namespace ResourceLibTest
                             // example, 1041 (0x411) gives the display name of ja-JP.
                             if (res.Language != 0)
                             {
-                                System.Globalization.CultureInfo lang = new System.Globalization.CultureInfo((int)res.Language, false);
-                                t4 = t4 + ": ";
-                                t4 = t4 + lang.DisplayName;
+                                try
+                                {
+                                    System.Globalization.CultureInfo lang = new System.Globalization.CultureInfo((int)res.Language, false);
+                                    t4 = t4 + ": ";
+                                    t4 = t4 + lang.DisplayName;
+                                }
+                                catch (System.Globalization.CultureNotFoundException)
+                                {
+                                    // An LCID that is no known culture shows as its number alone.
+                                }
                             }
                             else
                             {
@@ -607,6 +619,9 @@ namespace ResourceLibTest
                                         {
                                             ms.Write(buf, 0, readsize);
                                         }
+                                        // Decoding starts from the stream's position, so the copy
+                                        // is read from its start.
+                                        ms.Position = 0;
                                         Image srcimage = Image.FromStream(ms);
                                         pictureBox1.Image = srcimage;
                                         // The clipboard gets the full-size image, while the
@@ -825,6 +840,8 @@ namespace ResourceLibTest
                         p = (System.IntPtr)resid;
                     }
                     IntPtr bm = LoadBitmapA(hModule, p);
+                    if (intid.CompareTo("0") == 0)
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
                     if (bm != IntPtr.Zero)
                     {
                         // FromHbitmap makes a GDI+ copy, so the HBITMAP can be deleted right
@@ -859,6 +876,8 @@ namespace ResourceLibTest
                         p = (System.IntPtr)resid;
                     }
                     IntPtr ic = LoadIconA(hModule, p);
+                    if (intid.CompareTo("0") == 0)
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
                     if (ic != IntPtr.Zero)
                     {
                         System.Drawing.Icon ic2 = System.Drawing.Icon.FromHandle(ic);
@@ -891,6 +910,8 @@ namespace ResourceLibTest
                         p = (System.IntPtr)resid;
                     }
                     IntPtr ic = LoadCursorA(hModule, p);
+                    if (intid.CompareTo("0") == 0)
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
                     if (ic != IntPtr.Zero)
                     {
                         System.Windows.Forms.Cursor ic2 = new System.Windows.Forms.Cursor(ic);
@@ -948,6 +969,7 @@ namespace ResourceLibTest
                         System.IO.MemoryStream ms = new System.IO.MemoryStream();
                         byte[] bt = (byte[])buf;
                         ms.Write(bt, 0, Convert.ToInt32(bt.Length));
+                        ms.Position = 0;
 
                         //画像出せるならPictureboxで出力
                         bool flg = false;
@@ -1590,6 +1612,7 @@ namespace ResourceLibTest
             Int64 Luid = 0;
             if (!LookupPrivilegeValue(null, PrivName, ref Luid))
             {
+                CloseHandle(hToken);
                 return;
             }
 
@@ -1600,6 +1623,7 @@ namespace ResourceLibTest
             tp.Privileges.Attributes = (2); //2=SE_PRIVILEGE_ENABLED
             // With BufferLength 0 and a null PreviousState, the previous state is not returned.
             AdjustTokenPrivileges(hToken, false, ref tp, 0, IntPtr.Zero, IntPtr.Zero);
+            CloseHandle(hToken);
         }
     }
 }

@@ -198,8 +198,7 @@ namespace LordeNor
                 string SolsavikLaunchImageFileFullPath = MyFolder + comboBox2.Text;
 				// A .wmv source keeps its own extension in the slot name, so the thumbnail code
 				// looks for both .mp4 and .wmv per video slot. An existing .mp4 of the same slot
-				// is left in place; MakeThubnail checks .mp4 first, so that file is still the one
-				// shown.
+				// is removed after the copy, since MakeThubnail and the loaders check .mp4 first.
 				if (ghehe == true )//変換すればいけまーす
 				{
 					SolsavikLaunchImageFileFullPath = SolsavikLaunchImageFileFullPath.Replace( ".mp4" , ".wmv" );
@@ -243,6 +242,7 @@ namespace LordeNor
                 // Overwrites an existing slot file. If the launcher itself has the file open, this
                 // throws and the catch message below is shown.
                 File.Copy( FileFullPath, SolsavikLaunchImageFileFullPath, true );
+                if (ghehe == true) File.Delete(MyFolder + comboBox2.Text);
 
             }
             catch

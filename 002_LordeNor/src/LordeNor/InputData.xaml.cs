@@ -242,8 +242,14 @@ namespace LordeNor {
                 }
             }
             if (this.iconpath.Text.Length != 0) {
-                if (!System.IO.File.Exists(GetRealPath(this.iconpath.Text))) {
-                    System.Windows.MessageBox.Show("アイコン元ファイルのパスが解決できません\n\nアイコン元パスを絶対パスで指定してみてください", "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                try {
+                    if (!System.IO.File.Exists(GetRealPath(this.iconpath.Text))) {
+                        System.Windows.MessageBox.Show("アイコン元ファイルのパスが解決できません\n\nアイコン元パスを絶対パスで指定してみてください", "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                        return;
+                    }
+                }
+                catch {
+                    System.Windows.MessageBox.Show("アイコン元ファイルのパスを解決中に例外が発生しました\n\nアイコン元パスを絶対パスで指定してみてください", "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                     return;
                 }
                 if (this.iconidx.Text.Length == 0) {
@@ -430,6 +436,7 @@ namespace LordeNor {
                             System.IntPtr[] Hicon5 = new System.IntPtr[1];
                             ExtractIconEx("shell32.dll", 4, Hicon5, null, 1);
                             oicon = ((System.Drawing.Icon)(System.Drawing.Icon.FromHandle(Hicon5[0]).Clone()));
+                            GetIcon.DestroyIcon(Hicon5[0]);
                             this.icon.IsEnabled = true;
                             using (System.Drawing.Bitmap iconBmp = oicon.ToBitmap()) {
                                 using (System.IO.MemoryStream ms = new System.IO.MemoryStream()) {
@@ -458,7 +465,13 @@ namespace LordeNor {
                     }
                 }
                 if (this.iconpath.Text.Length != 0) {
-                    if (System.IO.File.Exists(GetRealPath(this.iconpath.Text))) {
+                    string realIconPath = "";
+                    try {
+                        realIconPath = GetRealPath(this.iconpath.Text);
+                    }
+                    catch {
+                    }
+                    if (System.IO.File.Exists(realIconPath)) {
                         try {
                             int.Parse(this.iconidx.Text);
                         }
@@ -743,7 +756,7 @@ namespace LordeNor {
                 if (!System.IO.File.Exists(xmlFilePath)) {
                     throw new System.IO.FileNotFoundException("SolsavikLaunch.xml が見つからず設定追加ができません");
                 }
-                doc.Load(@"SolsavikLaunch.xml");
+                doc.Load(xmlFilePath);
                 XmlElement po = doc.CreateElement("EXE");
                 XmlElement ch1 = doc.CreateElement("path");
                 XmlText chT1 = doc.CreateTextNode(this.path.Text.Trim('\"'));
@@ -867,7 +880,7 @@ namespace LordeNor {
                 }
                 w.IOprio = this.comboBoxIOprio.SelectedIndex.ToString();
                 w.MEMprio = this.comboBoxMEMprio.SelectedIndex.ToString();
-                doc.Save("SolsavikLaunch.xml");
+                doc.Save(xmlFilePath);
                 this.Close();
             }
         }

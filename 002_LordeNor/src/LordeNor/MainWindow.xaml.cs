@@ -519,12 +519,11 @@ namespace LordeNor
                 ib.ImageSource = new BitmapImage(new Uri(PNGresouceName, UriKind.Absolute));
                 ib.Opacity = ButtonBGOpacity;
                 ib.Stretch = Stretch.UniformToFill;
-                // Only Win32Exception is caught here. Any other failure while loading the image
-                // propagates to the caller.
+                // A file that cannot be decoded is reported here and leaves the old background.
                 this.Background = null;
                 this.Background = ib;
               }
-              catch (System.ComponentModel.Win32Exception ex2)
+              catch (Exception ex2)
               {
                 System.Windows.MessageBox.Show("背景画像設定時例外発生: " + ex2.Message, "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
               }
@@ -794,7 +793,7 @@ namespace LordeNor
             // With an empty verb, the default verb is read from the shell key's default value.
             // Only the first entry of a comma-separated list is taken, and open is used if that
             // entry is empty.
-            extra = GetDefaultValueFromClassesRoot(fileType + "shell");
+            extra = GetDefaultValueFromClassesRoot(fileType + "\\shell");
             String[] temp2 = extra.Split(',');
             extra = temp2[0];
             if (extra.Length == 0) extra = "open";
@@ -907,7 +906,7 @@ namespace LordeNor
                       this.Background = null;
                       this.Background = ib;
                     }
-                    catch (System.ComponentModel.Win32Exception ex2)
+                    catch (Exception ex2)
                     {
                       System.Windows.MessageBox.Show("背景画像設定時例外発生: " + ex2.Message, "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
                     }

@@ -147,7 +147,8 @@ namespace LordeNor
 
                 strtext += "\r\n[Graphic]\r\n";
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_VideoController");
-                foreach (ManagementObject move in searcher.Get())
+                var vc = searcher.Get();
+                foreach (ManagementObject move in vc)
                 {
                     // A null Name or DriverVersion throws here and ends up in the catch.
                     strtext += "Video Card: " + move["Name"].ToString() + "\r\n";
@@ -162,6 +163,9 @@ namespace LordeNor
 
                     move.Dispose();
                 }
+
+                vc.Dispose();
+                searcher.Dispose();
 
                 strtext += "\r\n[SolsavikLaunch]\r\n";
                 var ver = System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);

@@ -76,14 +76,13 @@ namespace LordeNor
 							{
 								if(option.StartsWith("\""))
 								{
-									// Path removal is a plain substring replace; an empty path
-									// leaves "" + path as a bare pair of quotes, and Replace("")
-									// with empty path is skipped since Replace on an empty old
-									// value throws, which the catch swallows and drops the row.
+									// Path removal is a plain substring replace. An unquoted
+									// command line is left whole when the path is unknown
+									// (empty), since Replace with an empty old value throws.
 									option = option.Replace("\"" + path + "\" ", "");
 									option = option.Replace("\"" + path + "\"", "");
 								}
-								else
+								else if(path.Length != 0)
 								{
 									option = option.Replace(path + " ", "");
 									option = option.Replace(path, "");
@@ -131,8 +130,9 @@ namespace LordeNor
 		{
 			string wmiQuery = "SELECT CommandLine FROM Win32_Process WHERE ProcessId = " + processId;
 			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(wmiQuery))
+			using (ManagementObjectCollection results = searcher.Get())
 			{
-				foreach (ManagementObject process in searcher.Get())
+				foreach (ManagementObject process in results)
 				{
 					var CommandLine = process.Properties["CommandLine"].Value;
 					if(CommandLine != null)

@@ -201,6 +201,10 @@ namespace LordeNor
                     string name = "P" + data.PageNo.ToString() + "_Btn" + j.ToString() + i.ToString();
                     Button btn = FindName(name) as Button;
 
+                    // Removed first, so each refresh leaves one handler of each kind.
+                    btn.PreviewMouseDown -= new MouseButtonEventHandler(BtnDragBegin);
+                    btn.PreviewMouseMove -= new MouseEventHandler(BtnDragMove);
+                    btn.PreviewMouseUp -= new MouseButtonEventHandler(BtnDragEnd);
                     btn.PreviewMouseDown += new MouseButtonEventHandler(BtnDragBegin);
                     btn.PreviewMouseMove += new MouseEventHandler(BtnDragMove);
                     btn.PreviewMouseUp += new MouseButtonEventHandler(BtnDragEnd);
@@ -765,7 +769,7 @@ namespace LordeNor
                 }
 
                 XmlNode UIcopymode = element.SelectSingleNode("//Setting/UIcopymode");
-                comboBox1.SelectedIndex = Int32.Parse(UIcopymode.InnerText);
+                comboBox1.SelectedIndex = (UIcopymode != null) ? Int32.Parse(UIcopymode.InnerText) : 0;
 
             }
             // Runs even when the settings file is absent, so the grid is always drawn from data.
@@ -1094,7 +1098,7 @@ namespace LordeNor
                     }
 
                     XmlNode UIcopymode = element.SelectSingleNode("//Setting/UIcopymode");
-                    UIcopymode.InnerText = this.comboBox1.SelectedIndex.ToString();
+                    if (UIcopymode != null) UIcopymode.InnerText = this.comboBox1.SelectedIndex.ToString();
 
                     //ファイル保存（上書で保存することを明示）
                     document.Save("SolsavikLaunch.xml");
@@ -1108,8 +1112,14 @@ namespace LordeNor
             {
                 MessageBox.Show("設定保存時例外発生: " + ex.Message, "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            // Reached after a save, after a missing-file message, or after a Win32Exception. Other
-            // exceptions leave this method before the window closes.
+            catch (Exception ex)
+            {
+                // E.g. an empty or non-hex hotkey code: nothing is written and the window stays
+                // open so the user can correct it.
+                MessageBox.Show("設定保存時例外発生: " + ex.Message, "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            // Reached after a save, after a missing-file message, or after a Win32Exception.
             this.Close();
         }
 

@@ -572,7 +572,7 @@ namespace LordeNor
                                 ibrash.Stretch = Stretch.UniformToFill;   // 画像のサイズ調整
                                 this.Background = ibrash;
                             }
-                            catch (System.ComponentModel.Win32Exception IOx)
+                            catch (Exception IOx)
                             {
                                 _ = System.Windows.MessageBox.Show("背景画像設定時例外発生: " + IOx.Message, "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                             }
@@ -648,10 +648,9 @@ namespace LordeNor
 
 
                 XmlNode node9UI = xmld.SelectSingleNode("//Setting/UIcopymode");
-                // There is no null check here. A missing UIcopymode node throws, and the outer
-                // catch then skips every setting after this one, including the start delay and all
-                // hotkey registrations.
-                UIcopymodeNum = Int32.Parse(node9UI.InnerText); //エラーあっても既定値のはずなので該当ユーザーは設定変更するはず(しろよ)
+                // A missing UIcopymode node, as in files from older versions, means mode 0, the
+                // template's default.
+                UIcopymodeNum = (node9UI != null) ? Int32.Parse(node9UI.InnerText) : 0; //エラーあっても既定値のはずなので該当ユーザーは設定変更するはず(しろよ)
 
 
                 // This text tells the user the launcher is still waiting. It is overwritten once
@@ -768,9 +767,9 @@ namespace LordeNor
 
                 //直接実行ホットキーの設定
                 XmlNode nodeExeS = xmld.SelectSingleNode("//Setting/DirectExeHotKeySkip");
-                // A missing DirectExeHotKeySkip node throws here and is reported by the outer
-                // catch. A value of "1" skips all direct-launch hotkeys.
-                if ((nodeExeS.InnerText.Length != 0) && (nodeExeS.InnerText == "1"))
+                // A missing DirectExeHotKeySkip node counts as "0". A value of "1" skips all
+                // direct-launch hotkeys.
+                if ((nodeExeS != null) && (nodeExeS.InnerText.Length != 0) && (nodeExeS.InnerText == "1"))
                 {
                     return; //戻る
                 }

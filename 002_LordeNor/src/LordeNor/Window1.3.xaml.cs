@@ -564,7 +564,7 @@ namespace LordeNor
                                         Background = null;
                                         Background = viewImage;
                                     }
-                                    catch( System.ComponentModel.Win32Exception ex )
+                                    catch( Exception ex )
                                     {
                                         MessageBox.Show( "背景画像設定時例外発生: " + ex.Message, "エラー" ,MessageBoxButton.OK, MessageBoxImage.Error );
                                     }
@@ -651,10 +651,9 @@ namespace LordeNor
 
                     // ---------
                     setXmlNode = settingxml.SelectSingleNode( "//Setting/UIcopymode" );
-                    // UIcopymode has no null check. A missing node throws, the outer catch shows
-                    // the error, and both hotkeys stay as they were, since unregistering comes
-                    // after this line.
-                    UIcopymodeNum = int.Parse( setXmlNode.InnerText );
+                    // A missing UIcopymode node, as in files from older versions, means mode 0,
+                    // the template's default.
+                    UIcopymodeNum = ( setXmlNode != null ) ? int.Parse( setXmlNode.InnerText ) : 0;
 
                     // ---------
                     UnregisterHotKey( WindowHandle, HOTKEY_ID1 );

@@ -143,8 +143,9 @@ namespace LordeNor{
 			info.Verb = "runas";
 			info.Arguments = "NoMutex";
 			try {
-				// The mutex is released before the new process starts. The "NoMutex" argument is
-				// passed to the elevated copy as well.
+				// The new process starts first, so a refused prompt leaves this instance intact.
+				// It gets the "NoMutex" argument and waits for the release of the mutex below.
+				Process.Start(info);
 				this.mutex.ReleaseMutex();
 				this.mutex.Close();
 				Window1.UnregisterHotKey(this.WindowHandle, HOTKEY_ID1);    // 終了時に登録解除
@@ -162,10 +163,6 @@ namespace LordeNor{
 
 				// ウィンドウ設定完了
 				this.FisishSettinged = true;
-
-				// Cleanup runs before the new instance starts, so the hotkeys, hooks and tray icon
-				// are already released when it starts.
-				Process.Start(info);
 
 				App.Current.Shutdown();
 			}

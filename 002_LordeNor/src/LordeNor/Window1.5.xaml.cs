@@ -399,7 +399,10 @@ namespace LordeNor
 				int pid = CreateLowIntegrityProcess(filepath , lArg , WurkPath , WinSize);
 				// A pid of 0 means creation failed.
 				if(pid != 0){
-					var pr = Process.GetProcessById(pid);	//起動したプロセスを取得
+					// A program that has already exited leaves pr null; each tuning step's catch
+					// below then skips it.
+					Process pr = null;
+					try{ pr = Process.GetProcessById(pid); }catch{ }	//起動したプロセスを取得
 					try{
 						if(info.SetPrio.Length != 0){	//優先度の変更
 
@@ -475,7 +478,10 @@ namespace LordeNor
 
 				int pid = CreateProcessAsNonAdmin(filepath , lArg , WurkPath , WinSize);
 				if(pid != 0){
-					var pr = Process.GetProcessById(pid);	//起動したプロセスを取得
+					// A program that has already exited leaves pr null; each tuning step's catch
+					// below then skips it.
+					Process pr = null;
+					try{ pr = Process.GetProcessById(pid); }catch{ }	//起動したプロセスを取得
 					try{
 						if(info.SetPrio.Length != 0){	//優先度の変更
 							int tmppri = int.Parse(info.SetPrio);

@@ -90,8 +90,8 @@ namespace LordeNor
             {
                 System.Windows.MessageBox.Show("WPFによるメモリ解放に異常が生じました\n\nフリーズ回避のため当ソフトウェアを再起動します", "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
                 
-                // The new instance gets the "NoMutex" argument. The mutex is released and closed
-                // first, so it is not held while the new process starts.
+                // The new instance gets the "NoMutex" argument and waits for this instance to
+                // release the mutex, which happens right after the start.
                 var startInfo = new ProcessStartInfo();
                 startInfo.UseShellExecute = true;
                 startInfo.FileName = System.Reflection.Assembly.GetExecutingAssembly().Location;
@@ -100,14 +100,15 @@ namespace LordeNor
 
                 try
                 {
+                    // Started first, so a failed start leaves this instance with everything it holds.
+                    Process.Start(startInfo);
                     mutex.ReleaseMutex();
                     mutex.Close();
 
                     
 
                     // Hotkeys, the message hook, both low-level hooks and the tray icon are torn
-                    // down before the new process starts. Otherwise the old and new instances
-                    // would briefly hold them at the same time.
+                    // down next, while the new process is still starting up.
                     UnregisterHotKey(WindowHandle, HOTKEY_ID1);
                     UnregisterHotKey(WindowHandle, HOTKEY_ID2);
 
@@ -122,7 +123,6 @@ namespace LordeNor
                     // Set before Shutdown, so the shutdown path can tell this exit apart from a
                     // normal one.
                     FisishSettinged = true;
-                    Process.Start(startInfo);
                     // The 500 ms pause gives the started process time to launch before this one
                     // shuts down.
                     System.Threading.Thread.Sleep(500);
@@ -831,11 +831,11 @@ namespace LordeNor
                 }
                 else if (msg == 0x0201) //WM_LBUTTONDOWN
                 {
-                    // The mask keeps the tick count non-negative after it wraps. Left clicks
-                    // within 500 ms of the last edge click are ignored.
+                    // The masks keep the tick count and the elapsed time non-negative across the
+                    // wrap. Left clicks within 500 ms of the last edge click are ignored.
                     int retEdgeTick = Environment.TickCount & Int32.MaxValue;
 
-                    if (retEdgeTick - EdgeTickCnt < 500)
+                    if (((retEdgeTick - EdgeTickCnt) & Int32.MaxValue) < 500)
                     {
 
                         InterceptKey.SetHook();

@@ -125,7 +125,7 @@ namespace LordeNor
                 if (File.Exists(setFile) == true)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.Load("SolsavikLaunch.xml");
+                    doc.Load(setFile);
                     XmlNode root = doc.DocumentElement;
                     XmlNode nodeMod = root.SelectSingleNode("//Setting/HotKeyMod");
                     if (nodeMod.InnerText.Length != 0)
@@ -154,7 +154,7 @@ namespace LordeNor
                     // Only the exact text "1" ticks the skip box. Any other value leaves it as
                     // designed.
                     XmlNode nodesender = root.SelectSingleNode("//Setting/DirectExeHotKeySkip");
-                    if (nodesender.InnerText.Length != 0)
+                    if (nodesender != null && nodesender.InnerText.Length != 0)
                     {
                         if (nodesender.InnerText == "1")
                         {
@@ -293,7 +293,7 @@ namespace LordeNor
                 if (File.Exists(setFile) == true)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.Load("SolsavikLaunch.xml");
+                    doc.Load(setFile);
                     XmlNode root = doc.DocumentElement;
                     XmlNode nodesender = root.SelectSingleNode("//Setting/DirectExeHotKeySkip");
                     if (nodesender != null)
@@ -309,7 +309,10 @@ namespace LordeNor
                     }
                     else
                     {
-                        nodesender.InnerText = "0";
+                        // A file from an older version lacks the node; it is added so the flag
+                        // is saved with the hotkeys.
+                        nodesender = root.SelectSingleNode("//Setting").AppendChild(doc.CreateElement("DirectExeHotKeySkip"));
+                        nodesender.InnerText = (HotKeySkipCheckBox.IsChecked == true) ? "1" : "0";
                     }
 
                     XmlNode node1;
@@ -367,7 +370,7 @@ namespace LordeNor
                         node2 = null;
                         node3 = null;
                     }
-                    doc.Save("SolsavikLaunch.xml");
+                    doc.Save(setFile);
                 }
                 else
                 {
@@ -533,7 +536,7 @@ namespace LordeNor
             listView1.Items.RemoveAt(idx);
             // Shifts both arrays left by one from the removed row, so slot n still matches
             // listView1 row n after RemoveAt renumbers the rows below it.
-            for (int i = idx; i < (MaxItems - 2); i++)
+            for (int i = idx; i < (MaxItems - 1); i++)
             {
                 HotKeyModList[i] = HotKeyModList[i + 1];
                 HotKeyVKList[i] = HotKeyVKList[i + 1];

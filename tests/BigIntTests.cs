@@ -258,6 +258,10 @@ namespace Tests
 				Assert.Equal(1, Get<ComboBox>("comboBox3").SelectedIndex);
 				Assert.True(Get<RadioButton>("radioButton11").Checked);
 				Assert.True(Get<RadioButton>("radioButton2").Checked);
+
+				// A save file held open elsewhere is reported, as a failed load is.
+				using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+					Assert.Equal(new[] { "エラー" }, Press("button7"));
 			}
 			finally
 			{

@@ -1104,7 +1104,18 @@ namespace BigInt
 			string ifilename = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
 			ifilename = Path.Combine(ifilename, "UMECappend.xml");
 
-			xd.Save(ifilename);
+			try
+			{
+				xd.Save(ifilename);
+			}
+			catch (Exception err)
+			{
+				MessageBox.Show("セーブデータの書き込みで例外が発生しました:\r\n" + err.Message + "\r\n\r\nCtrl＋Cキーでこのメッセージをコピーします",
+					"エラー",
+					MessageBoxButtons.OK,
+					MessageBoxIcon.Error
+					);
+			}
 			ms1.Dispose();
 		}
 

@@ -77,6 +77,7 @@ namespace ExplorerNet
                     Cancelable = true,
                 };
                 info.Show();
+                info.Dispose();
                 return;
             }
 

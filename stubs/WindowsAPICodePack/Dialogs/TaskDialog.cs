@@ -36,7 +36,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         No = 4
     }
 
-    public class TaskDialog
+    public class TaskDialog : IDisposable
     {
         public TaskDialogStandardButtons StandardButtons { get; set; }
         public string InstructionText { get; set; }
@@ -76,6 +76,9 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
                 : result == DialogResult.No ? TaskDialogResult.No
                 : TaskDialogResult.Ok;
         }
+
+        // The message box holds nothing once it has closed, so there is nothing to release.
+        public void Dispose() { }
 
         private class OwnerHandle : IWin32Window
         {

@@ -969,7 +969,6 @@ namespace ResourceLibTest
                         System.IO.MemoryStream ms = new System.IO.MemoryStream();
                         byte[] bt = (byte[])buf;
                         ms.Write(bt, 0, Convert.ToInt32(bt.Length));
-                        ms.Position = 0;
 
                         //画像出せるならPictureboxで出力
                         bool flg = false;
@@ -977,7 +976,10 @@ namespace ResourceLibTest
                         string infomess = null;
                         try
                         {
-                            Image img = Image.FromStream(ms);
+                            // The image reads the bytes from their start through a stream of its own,
+                            // which GDI+ still reads while the image is drawn or copied; ms is
+                            // released here.
+                            Image img = Image.FromStream(new System.IO.MemoryStream(bt));
                             ms.Dispose();
                             // isMs records that ms was already released, so the catch releases it
                             // only when FromStream threw first.

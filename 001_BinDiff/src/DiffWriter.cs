@@ -202,7 +202,9 @@ namespace BinDiff
             }
             finally
             {
-                writeParams.FsDiff.Close();
+                // A report that could not be written still holds the unwritten bytes, so closing it
+                // fails again with the error shown above; the file is closed all the same.
+                try { writeParams.FsDiff.Close(); } catch (IOException) { }
                 writeParams.Fs2.Close();
                 writeParams.Fs1.Close();
             }

@@ -278,6 +278,26 @@ namespace Tests
 				Get<TextBox>("textBox3").Text = "12 3";
 				Assert.Equal(new[] { "警告", "保存先のバイナリファイルを指定してください" }, Press("button15"));
 				Assert.Equal(new byte[] { 0x01, 0x23 }, File.ReadAllBytes(file));
+				// Leading sign bytes are kept: each digit pair is one byte.
+				File.Delete(file);
+				Get<TextBox>("textBox3").Text = "FFFF00";
+				Press("button15");
+				Assert.Equal(new byte[] { 0xFF, 0xFF, 0x00 }, File.ReadAllBytes(file));
+				// A file held open elsewhere is reported. The save dialog asks before it overwrites,
+				// from inside the press that answers it, so a second timer answers that question.
+				var overwrite = new Timer { Interval = 300 };
+				overwrite.Tick += (s, e) =>
+				{
+					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Modal && f.AcceptButton != null).ToList())
+						f.AcceptButton.PerformClick();
+				};
+				Get<TextBox>("textBox3").Text = "12";
+				using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+				{
+					overwrite.Start();
+					Assert.Contains("エラー", Press("button15"));
+					overwrite.Dispose();
+				}
 			}
 			finally
 			{

@@ -1592,11 +1592,15 @@ namespace BigInt
 				buffer.Insert(0, "0");
 			}
 
-			// Parsed as two's complement hex, then written most significant byte first. Only the
-			// bytes of the value are written: "1234" writes 12 34, "0001" writes a single 01, and
-			// "00FF" keeps 00 FF because that zero is the sign byte.
+			// Parsed as two's complement hex, then written most significant byte first, one byte
+			// per digit pair. ToByteArray drops leading sign bytes, so they are put back: "1234"
+			// writes 12 34, "0001" writes 00 01 and "FFFF00" writes FF FF 00.
 			BigInteger value = BigInteger.Parse(buffer.ToString(), NumberStyles.HexNumber);
 			byte[] array = value.ToByteArray();
+			int valueLength = array.Length;
+			Array.Resize(ref array, buffer.Length / 2);
+			for (int i = valueLength; i < array.Length; i++)
+				array[i] = (byte)(value.Sign < 0 ? 0xFF : 0x00);
 
 			SaveFileDialog saveFileDialog1 = new SaveFileDialog();
 
@@ -1616,12 +1620,23 @@ namespace BigInt
 				return;
 			}
 
-			FileStream writer = (FileStream)saveFileDialog1.OpenFile();
-			foreach (byte write in array.Reverse())
+			try
 			{
-				writer.WriteByte(write);
+				FileStream writer = (FileStream)saveFileDialog1.OpenFile();
+				foreach (byte write in array.Reverse())
+				{
+					writer.WriteByte(write);
+				}
+				writer.Close();
 			}
-			writer.Close();
+			catch (Exception err)
+			{
+				MessageBox.Show("バイナリファイルの書き込みで例外が発生しました:\r\n" + err.Message + "\r\n\r\nCtrl＋Cキーでこのメッセージをコピーします",
+					"エラー",
+					MessageBoxButtons.OK,
+					MessageBoxIcon.Error
+					);
+			}
 		}
 
 		//--------クリーンアップ

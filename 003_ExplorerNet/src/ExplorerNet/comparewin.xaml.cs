@@ -668,10 +668,10 @@ namespace ExplorerNet
             string ShaValueLeft = textBox4.Text;
             if (HashCBcheckBox.IsChecked == true)
             {
-                // When the box is checked, the clipboard text replaces the left hash. It is
-                // compared with exact case and whitespace, so a pasted uppercase hash or one with
-                // a trailing newline will not match.
-                ShaValueLeft = Clipboard.GetText();
+                // When the box is checked, the clipboard text replaces the left hash. Surrounding
+                // whitespace is dropped and case is ignored, so a pasted uppercase hash or one with
+                // a trailing newline still matches.
+                ShaValueLeft = Clipboard.GetText().Trim();
             }
             if (string.IsNullOrEmpty(ShaValueLeft) || string.IsNullOrEmpty(textBox5.Text))
             {
@@ -679,7 +679,7 @@ namespace ExplorerNet
                 MatchTextBox.Text = "エラー：ハッシュ文字列がありません";
                 return;
             }
-            if (textBox5.Text == ShaValueLeft)
+            if (string.Equals(textBox5.Text, ShaValueLeft, StringComparison.OrdinalIgnoreCase))
             {
                 MatchTextBox.Background = Brushes.LightCyan;
                 MatchTextBox.Text = "ハッシュ文字列が一致しました";
@@ -1142,15 +1142,16 @@ namespace ExplorerNet
             }
             listView1.Items.Clear();
             string[] separator = { "\r\n" };
-            // Lines are split on CRLF, matching Environment.NewLine used by export. A trailing
-            // empty line becomes a one-element row, and a name containing a comma splits into
-            // extra columns.
-            string[] msglist = txtstr.Split(separator, StringSplitOptions.None);
+            // Lines are split on CRLF, matching Environment.NewLine used by export. Empty lines,
+            // such as a trailing newline or an exported empty list, give no row. The hash is
+            // after the last comma, so a name containing a comma stays whole.
+            string[] msglist = txtstr.Split(separator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var temp in msglist)
             {
-                string[] onestr = temp.Split(',');
-                // Imported rows are added as-is with no hash recomputation. Rows with fewer than
-                // two elements break later code that indexes [1]; those handlers catch the error.
+                int comma = temp.LastIndexOf(',');
+                string[] onestr = comma < 0 ? new[] { temp } : new[] { temp.Substring(0, comma), temp.Substring(comma + 1) };
+                // Imported rows are added as-is with no hash recomputation. A line without a comma
+                // gives a one-element row, which later code that indexes [1] cannot use.
                 listView1.Items.Add(onestr);
             }
         }
@@ -1223,10 +1224,11 @@ namespace ExplorerNet
             }
             listView2.Items.Clear();
             string[] separator = { "\r\n" };
-            string[] msglist = txtstr.Split(separator, StringSplitOptions.None);
+            string[] msglist = txtstr.Split(separator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var temp in msglist)
             {
-                string[] onestr = temp.Split(',');
+                int comma = temp.LastIndexOf(',');
+                string[] onestr = comma < 0 ? new[] { temp } : new[] { temp.Substring(0, comma), temp.Substring(comma + 1) };
                 listView2.Items.Add(onestr);
             }
             // Imported right rows have only two columns. The recheck rebuilds each row with a

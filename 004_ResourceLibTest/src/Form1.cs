@@ -277,20 +277,23 @@ namespace ResourceLibTest
             FontSize.InnerText = textBox2.Font.Size.ToString();
             root.AppendChild(FontSize);
 
+            // A minimized or maximized window stores the bounds it returns to when restored.
+            Rectangle bounds = (this.WindowState == FormWindowState.Normal) ? this.DesktopBounds : this.RestoreBounds;
+
             XmlElement WinLeft = doc.CreateElement("WinLeft");
-            WinLeft.InnerText = this.DesktopBounds.Left.ToString();
+            WinLeft.InnerText = bounds.Left.ToString();
             root.AppendChild(WinLeft);
 
             XmlElement WinTop = doc.CreateElement("WinTop");
-            WinTop.InnerText = this.DesktopBounds.Top.ToString();
+            WinTop.InnerText = bounds.Top.ToString();
             root.AppendChild(WinTop);
 
             XmlElement WinWidth = doc.CreateElement("WinWidth");
-            WinWidth.InnerText = this.DesktopBounds.Width.ToString();
+            WinWidth.InnerText = bounds.Width.ToString();
             root.AppendChild(WinWidth);
 
             XmlElement WinHeight = doc.CreateElement("WinHeight");
-            WinHeight.InnerText = this.DesktopBounds.Height.ToString();
+            WinHeight.InnerText = bounds.Height.ToString();
             root.AppendChild(WinHeight);
 
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
@@ -921,7 +924,9 @@ namespace ResourceLibTest
                         // The cursor is drawn twice: stretched over white to fill the picture box,
                         // and at its own size for the clipboard.
                         System.Drawing.Rectangle rect = pictureBox1.ClientRectangle;
-                        Bitmap backImage = new Bitmap(pictureBox1.Width, pictureBox1.Height);
+                        // A window narrowed below its design width leaves the picture box 0 pixels wide,
+                        // and a bitmap needs at least 1.
+                        Bitmap backImage = new Bitmap(Math.Max(1, pictureBox1.Width), Math.Max(1, pictureBox1.Height));
                         using (Graphics g = Graphics.FromImage(backImage))
                         {
                             g.Clear(System.Drawing.Color.White);

@@ -87,8 +87,9 @@ namespace LordeNor
 				// Any Setting/BackgroundPNG element in the document matches; if it is missing, the
 				// null node throws on the next line.
 				XmlNode xmlimagenumber = xmlroot.SelectSingleNode( "//" + "Setting" + "/" + "BackgroundPNG" );
-				// The stored value is the index into comboBox1, where 0 is "なし" and 1-16 are the
-				// slots; a non-numeric value makes int.Parse throw.
+				// The stored value is the index into comboBox1, as the main window reads it: 0 is
+				// "なし", 1-8 the images, 9 the current page's image, 10-17 the videos and 18 the
+				// videos in turn; a non-numeric value makes int.Parse throw.
 				comboBox1.SelectedIndex = int.Parse( xmlimagenumber.InnerText );
 				PngNum = comboBox1.SelectedIndex;
 			}

@@ -1056,7 +1056,9 @@ namespace LordeNor
 
 
                     XmlNode BackgroundPNG = element.SelectSingleNode("//Setting/BackgroundPNG");
-                    BackgroundPNG.InnerText = this.comboBox2.SelectedIndex.ToString();
+                    // A background chosen in the background manager beyond this list's items leaves
+                    // no selection here, and is kept as it is.
+                    if (this.comboBox2.SelectedIndex != -1) BackgroundPNG.InnerText = this.comboBox2.SelectedIndex.ToString();
 
                     UInt32 uimods = 0;
 

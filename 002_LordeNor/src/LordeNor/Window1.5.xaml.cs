@@ -353,7 +353,8 @@ namespace LordeNor
 					return;
 				}
 				// Alt opens the folder that contains the target. For a root path, GetDirectoryName
-				// returns null and only the window is hidden.
+				// returns null and only the window is hidden. A folder that cannot be opened, such
+				// as one on an unplugged drive, is reported as other failed launches are.
 				filepath = Path.GetDirectoryName(filepath);
 				if (filepath == null) {
 					Hide();
@@ -361,7 +362,11 @@ namespace LordeNor
 				}
 				var process = new Process();
 				process.StartInfo.FileName = filepath;
-				process.Start();
+				try{
+					process.Start();
+				}catch(Win32Exception ex){
+					MessageBox.Show("起動に失敗しました: " + ex.Message , "エラー" ,MessageBoxButton.OK ,MessageBoxImage.Hand);
+				}
 				Hide();
 				return;
 			}

@@ -918,12 +918,13 @@ namespace LordeNor
 
                     XmlNode HotKeyVK = element.SelectSingleNode("//Setting/HotKeyVK");
 
-                    // The text box must hold hex. Codes outside 0x08–0xFF are saved as "00"; valid
-                    // ones are saved upper-cased.
+                    // The text box must hold hex, with or without "0x". Codes outside 0x08–0xFF are
+                    // saved as "00"; valid ones are saved as bare upper-case hex, the form the
+                    // readers parse.
                     vkey = Convert.ToUInt32(textBox1.Text, 16);
                     if (vkey >= 0x08 && vkey <= 0xFF)
                     {
-                        HotKeyVK.InnerText = textBox1.Text.ToUpper();
+                        HotKeyVK.InnerText = vkey.ToString("X");
                     }
                     else
                     {
@@ -1092,7 +1093,7 @@ namespace LordeNor
                     vkeyui = Convert.ToUInt32(textBox3.Text, 16);
                     if (vkeyui >= 0x08 && vkeyui <= 0xFF)
                     {
-                        HotKeyUIVK.InnerText = textBox3.Text.ToUpper();
+                        HotKeyUIVK.InnerText = vkeyui.ToString("X");
                     }
                     else
                     {

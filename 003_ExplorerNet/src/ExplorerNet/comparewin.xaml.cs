@@ -704,6 +704,31 @@ namespace ExplorerNet
             ((DispatcherFrame)obj).Continue = false;
             return null;
         }
+        //--読めなかったファイルの通知-------------------
+        private void ReportUnreadFiles(string UnreadFiles)
+        {
+            if (UnreadFiles.Length > 0)
+            {
+                TaskDialog dialog = new TaskDialog();
+                dialog.StandardButtons = TaskDialogStandardButtons.Ok;
+                dialog.InstructionText = "読み込めないファイルをリストから除外しました";
+                dialog.Caption = "PortableExplorer エラー";
+                dialog.Text = UnreadFiles;
+                dialog.OwnerWindowHandle = new WindowInteropHelper(this).Handle;
+                dialog.Icon = TaskDialogStandardIcon.Error;
+                dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
+                dialog.Cancelable = true;
+                dialog.Show();
+            }
+        }
+        //--リストファイルの1行を名前とハッシュ値に分割-------------------
+        // The hash is after the last comma, so a name containing a comma stays whole; a line
+        // without a comma gives a one-element row.
+        private static string[] SplitListLine(string temp)
+        {
+            int comma = temp.LastIndexOf(',');
+            return comma < 0 ? new[] { temp } : new[] { temp.Substring(0, comma), temp.Substring(comma + 1) };
+        }
         //--左リスト再作成-------------------
         private void MakeFolderList1()
         {
@@ -787,19 +812,7 @@ namespace ExplorerNet
             // window is re-enabled before they are reported.
             IsEnabled = true;
             textBlock1.Visibility = System.Windows.Visibility.Hidden;
-            if (UnreadFiles.Length > 0)
-            {
-                TaskDialog dialog = new TaskDialog();
-                dialog.StandardButtons = TaskDialogStandardButtons.Ok;
-                dialog.InstructionText = "読み込めないファイルをリストから除外しました";
-                dialog.Caption = "PortableExplorer エラー";
-                dialog.Text = UnreadFiles;
-                dialog.OwnerWindowHandle = new WindowInteropHelper(this).Handle;
-                dialog.Icon = TaskDialogStandardIcon.Error;
-                dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
-                dialog.Cancelable = true;
-                dialog.Show();
-            }
+            ReportUnreadFiles(UnreadFiles);
         }
         //--右リスト再作成-------------------
         private void MakeFolderList2()
@@ -937,19 +950,7 @@ namespace ExplorerNet
             }
             IsEnabled = true;
             textBlock1.Visibility = System.Windows.Visibility.Hidden;
-            if (UnreadFiles.Length > 0)
-            {
-                TaskDialog dialog = new TaskDialog();
-                dialog.StandardButtons = TaskDialogStandardButtons.Ok;
-                dialog.InstructionText = "読み込めないファイルをリストから除外しました";
-                dialog.Caption = "PortableExplorer エラー";
-                dialog.Text = UnreadFiles;
-                dialog.OwnerWindowHandle = new WindowInteropHelper(this).Handle;
-                dialog.Icon = TaskDialogStandardIcon.Error;
-                dialog.StartupLocation = TaskDialogStartupLocation.CenterOwner;
-                dialog.Cancelable = true;
-                dialog.Show();
-            }
+            ReportUnreadFiles(UnreadFiles);
         }
         //--左リスト項目クリア----------------
         private void List1Clearbutton_Click(object sender, RoutedEventArgs e)
@@ -1143,13 +1144,11 @@ namespace ExplorerNet
             listView1.Items.Clear();
             string[] separator = { "\r\n" };
             // Lines are split on CRLF, matching Environment.NewLine used by export. Empty lines,
-            // such as a trailing newline or an exported empty list, give no row. The hash is
-            // after the last comma, so a name containing a comma stays whole.
+            // such as a trailing newline or an exported empty list, give no row.
             string[] msglist = txtstr.Split(separator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var temp in msglist)
             {
-                int comma = temp.LastIndexOf(',');
-                string[] onestr = comma < 0 ? new[] { temp } : new[] { temp.Substring(0, comma), temp.Substring(comma + 1) };
+                string[] onestr = SplitListLine(temp);
                 // Imported rows are added as-is with no hash recomputation. A line without a comma
                 // gives a one-element row, which later code that indexes [1] cannot use.
                 listView1.Items.Add(onestr);
@@ -1227,8 +1226,7 @@ namespace ExplorerNet
             string[] msglist = txtstr.Split(separator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var temp in msglist)
             {
-                int comma = temp.LastIndexOf(',');
-                string[] onestr = comma < 0 ? new[] { temp } : new[] { temp.Substring(0, comma), temp.Substring(comma + 1) };
+                string[] onestr = SplitListLine(temp);
                 listView2.Items.Add(onestr);
             }
             // Imported right rows have only two columns. The recheck rebuilds each row with a

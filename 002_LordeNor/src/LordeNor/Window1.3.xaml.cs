@@ -366,18 +366,7 @@ namespace LordeNor
                     // row 3.
                     if ( ( BigButtonFlag == true )&&( BigButtonEffectFlag == true )&&( BigButtonEffectSetFlag == false ) )
                     {
-                        string btn_name;
-                        for ( int row = 0; row < 6; row++ )
-                        {
-                            for ( int col = 0; col < 6; col++ )
-                            {
-                                btn_name = "P1_Btn" + col.ToString() + row.ToString();
-                                Button aButton = (Button)FindName( btn_name );
-                                aButton.MouseEnter += new MouseEventHandler( this.b_MouseEnter );
-                                aButton.MouseLeave += new MouseEventHandler( this.b_MouseLeave );
-                                BigButtonEffectSetFlag = true;
-                            }
-                        }
+                        AttachBigButtonEffect();
                     }
                     else if ( ( BigButtonFlag == false )||( BigButtonEffectFlag == false ) )
                     {
@@ -709,6 +698,23 @@ namespace LordeNor
             catch( Exception ex )
             {
                 MessageBox.Show( "設定ファイル「SolsavikLaunch.xml」の設定内容読み込み時に例外が発生しました\n設定内容読み込みをスキップします\n設定内容の修正あるいは初期化を行ってください\n\n例外：" + ex.ToString() , "エラー" ,MessageBoxButton.OK, MessageBoxImage.Error );
+            }
+        }
+
+        // 36個のP1ボタンにマウスオーバー効果のハンドラを付ける
+        private void AttachBigButtonEffect()
+        {
+            string btn_name;
+            for ( int row = 0; row < 6; row++ )
+            {
+                for ( int col = 0; col < 6; col++ )
+                {
+                    btn_name = "P1_Btn" + col.ToString() + row.ToString();
+                    Button aButton = (Button)FindName( btn_name );
+                    aButton.MouseEnter += new MouseEventHandler( this.b_MouseEnter );
+                    aButton.MouseLeave += new MouseEventHandler( this.b_MouseLeave );
+                    BigButtonEffectSetFlag = true;
+                }
             }
         }
 

@@ -7,7 +7,6 @@ using System.Security.Principal;
 using System.Threading;
 using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Interop;
 using System.Xml;
@@ -76,16 +75,7 @@ namespace LordeNor
             // after the settings dialog, so they are attached here for the start.
             if (BigButtonFlag && BigButtonEffectFlag)
             {
-                for (int row = 0; row < 6; row++)
-                {
-                    for (int col = 0; col < 6; col++)
-                    {
-                        Button aButton = (Button)FindName("P1_Btn" + col.ToString() + row.ToString());
-                        aButton.MouseEnter += b_MouseEnter;
-                        aButton.MouseLeave += b_MouseLeave;
-                    }
-                }
-                BigButtonEffectSetFlag = true;
+                AttachBigButtonEffect();
             }
 
             PopulateButtons();

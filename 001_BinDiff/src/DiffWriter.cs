@@ -126,15 +126,15 @@ namespace BinDiff
             StreamWriter swDiff = new StreamWriter(writeParams.FsDiff);
             try
             {
-                // Both files are read whole into byte arrays, which cannot hold more than 0x7FFFFFFF
+                // Both files are read whole into byte arrays, which cannot hold more than int.MaxValue
                 // bytes; a larger file, or a read returning fewer bytes than the length, leaves the
                 // report empty.
-                if (writeParams.Fs1.Length <= 0x7FFFFFFF)
+                if (writeParams.Fs1.Length <= int.MaxValue)
                 {
                     byte[] buf1 = new byte[writeParams.Fs1.Length];
                     if (writeParams.Fs1.Read(buf1, 0, buf1.Length) == buf1.Length)
                     {
-                        if ((writeParams.Fs2.Length <= 0x7FFFFFFF))
+                        if (writeParams.Fs2.Length <= int.MaxValue)
                         {
                             byte[] buf2 = new byte[writeParams.Fs2.Length];
                             if (writeParams.Fs2.Read(buf2, 0, buf2.Length) == buf2.Length)

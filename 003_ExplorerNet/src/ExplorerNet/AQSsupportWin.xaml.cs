@@ -165,12 +165,12 @@ namespace ExplorerNet {
                     {
                         IFormatProvider ifp = new CultureInfo("en-US", true);
 
-                        string today, one_week_ago;
+                        string today, one_month_ago;
                         // In a custom format the "/" is replaced by the current culture's date
                         // separator, so the text follows the user's locale rather than a fixed
                         // slash.
                         today = DateTime.Today.ToString("yyyy/MM/dd");
-                        one_week_ago = DateTime.Today.
+                        one_month_ago = DateTime.Today.
                             Subtract(TimeSpan.FromDays(30)).ToString("yyyy/MM/dd");
 
                         ValuelistBox.Items.Add(today);
@@ -179,7 +179,7 @@ namespace ExplorerNet {
                         // Gives a time range from 00:00 to 23:59 of today, covering the whole day.
                         ValuelistBox.Items.Add(today + " 00:00.." + today + " 23:59");
                         // Gives a range from an earlier date up to today, written with "..".
-                        ValuelistBox.Items.Add(one_week_ago + ".." + today);
+                        ValuelistBox.Items.Add(one_month_ago + ".." + today);
                         ValuelistBox.Items.Add("今日");
                         ValuelistBox.Items.Add("昨日");
                         ValuelistBox.Items.Add("明日");

@@ -248,7 +248,7 @@ namespace ExplorerNet {
                 return;
             }
             //Shiftキー押下状態取得
-            ushort keyState = GetAsyncKeyState(0x10);
+            ushort keyState = GetAsyncKeyState((int)System.Windows.Forms.Keys.ShiftKey);
 
             //SHIFTキー押下検知
             if ((keyState & 0x8000) == 0x8000) {

@@ -318,7 +318,7 @@ namespace ExplorerNet {
         /// 検索条件入力BOXを検索入力BOXにコピーする
         /// </summary>
         private void CopyToSearchTextbutton_Click(object sender, RoutedEventArgs e) {
-            // Overwrites the main search text. The shown code only sets Text; it does not start a
+            // Overwrites the main search text. It only sets Text; it does not start a
             // search.
             main.SearchHistorycomboBox.Text = AQSeditBox.Text;
         }

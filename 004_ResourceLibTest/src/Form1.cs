@@ -451,7 +451,7 @@ namespace ResourceLibTest
                     if (ResOnlyStr == false || resourceType.TypeName.CompareTo("RT_DIALOG") == 0 || resourceType.TypeName.CompareTo("RT_VERSION") == 0 || resourceType.TypeName.CompareTo("RT_MENU") == 0 || resourceType.TypeName.CompareTo("RT_STRING") == 0 || resourceType.TypeName.CompareTo("RT_ACCELERATOR") == 0 || resourceType.TypeName.CompareTo("RT_MANIFEST") == 0)
                         foreach (Resource res in ri.Resources[resourceType])
                         {
-                            string t1 = ((string)res.Name.ToString());
+                            string t1 = res.Name.ToString();
                             // IsIntResource decides the kind code. Rows marked "1" are parsed back
                             // with Convert.ToUInt32, and rows marked "0" are rebuilt from the name
                             // text. The Name column must keep a form both can read.
@@ -959,7 +959,7 @@ namespace ResourceLibTest
                 info.Load(filepath);
                 foreach (Resource res in info)
                 {
-                    if (res.TypeName == t && ((string)res.Name.ToString()) == id)
+                    if (res.TypeName == t && res.Name.ToString() == id)
                     {
                         GenericResource resource = new GenericResource(res.Type, res.Name, res.Language);
                         resource.LoadFrom(filepath);
@@ -972,8 +972,8 @@ namespace ResourceLibTest
                         // stay as they are. Bitmap resources are stored without a file header, so
                         // for RT_BITMAP this usually throws and the LoadBitmapA image remains.
                         System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                        byte[] bt = (byte[])buf;
-                        ms.Write(bt, 0, Convert.ToInt32(bt.Length));
+                        byte[] bt = buf;
+                        ms.Write(bt, 0, bt.Length);
 
                         //画像出せるならPictureboxで出力
                         bool flg = false;
@@ -1400,7 +1400,7 @@ namespace ResourceLibTest
                 {
                     // The save dialog opens once for every match, so a name shared by several
                     // languages asks once per language.
-                    if (res.TypeName == t && ((string)res.Name.ToString()) == id)
+                    if (res.TypeName == t && res.Name.ToString() == id)
                     {
                         GenericResource resource = new GenericResource(res.Type, res.Name, res.Language);
                         resource.LoadFrom(filepath);

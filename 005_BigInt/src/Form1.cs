@@ -738,11 +738,11 @@ namespace BigInt
 					// significant first, 16 per line, with no comma after the last.
 					sbuilder.AppendFormat("//0x{0:X} ({1:d}) bytes\r\n", array1.Length, array1.Length);
 					sbuilder.Append("unsigned char aData[] = {\r\n\t");
-					int n1 = 0;
-					int n2 = 0;
+					int n_column = 0;
+					int n_index = 0;
 					foreach (byte b1 in array1)
 					{
-						if (n2 == (array1.Length - 1))
+						if (n_index == (array1.Length - 1))
 						{
 							sbuilder.AppendFormat("0x{0:X2}", b1);
 						}
@@ -750,12 +750,12 @@ namespace BigInt
 						{
 							sbuilder.AppendFormat("0x{0:X2},", b1);
 						}
-						++n2;
-						++n1;
-						if (n1 == 16)
+						++n_index;
+						++n_column;
+						if (n_column == 16)
 						{
 							sbuilder.Append("\r\n\t");
-							n1 = 0;
+							n_column = 0;
 						}
 						else
 						{
@@ -772,12 +772,12 @@ namespace BigInt
 					sbuilder.Capacity = 1024 * 1024;
 					sbuilder.AppendFormat("//0x{0:X} ({1:d}) bytes\r\n", array1.Length, array1.Length);
 					sbuilder.Append("unsigned char aData[] = {\r\n\t");
-					int n1 = 0;
-					int n2 = 0;
+					int n_column = 0;
+					int n_index = 0;
 					// Same layout as the LE array, with the bytes most significant first.
 					foreach (byte b1 in array1.Reverse())
 					{
-						if (n2 == (array1.Length - 1))
+						if (n_index == (array1.Length - 1))
 						{
 							sbuilder.AppendFormat("0x{0:X2}", b1);
 						}
@@ -785,12 +785,12 @@ namespace BigInt
 						{
 							sbuilder.AppendFormat("0x{0:X2},", b1);
 						}
-						++n2;
-						++n1;
-						if (n1 == 16)
+						++n_index;
+						++n_column;
+						if (n_column == 16)
 						{
 							sbuilder.Append("\r\n\t");
-							n1 = 0;
+							n_column = 0;
 						}
 						else
 						{

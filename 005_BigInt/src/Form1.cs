@@ -995,90 +995,90 @@ namespace BigInt
 
 			// Method and Format store the position of the checked radio button. These numbers must
 			// match the switches in button8_Click.
-			int n1 = 0;
+			int n_method = 0;
 			if (this.radioButton4.Checked == true) //和
 			{
-				n1 = 0;
+				n_method = 0;
 			}
 			else if (this.radioButton5.Checked == true) //差
 			{
-				n1 = 1;
+				n_method = 1;
 			}
 			else if (this.radioButton6.Checked == true) //積
 			{
-				n1 = 2;
+				n_method = 2;
 			}
 			else if (this.radioButton7.Checked == true) //商
 			{
-				n1 = 3;
+				n_method = 3;
 			}
 			else if (this.radioButton8.Checked == true) //剰余
 			{
-				n1 = 4;
+				n_method = 4;
 			}
 			else if (this.radioButton9.Checked == true) //論理和
 			{
-				n1 = 5;
+				n_method = 5;
 			}
 			else if (this.radioButton10.Checked == true) //論理積
 			{
-				n1 = 6;
+				n_method = 6;
 			}
 			else if (this.radioButton11.Checked == true) //排他的論理和
 			{
-				n1 = 7;
+				n_method = 7;
 			}
 			else if (this.radioButton12.Checked == true) //累乗
 			{
-				n1 = 8;
+				n_method = 8;
 			}
 			else if (this.radioButton15.Checked == true) //最大公約数
 			{
-				n1 = 9;
+				n_method = 9;
 			}
 			else if (this.radioButton16.Checked == true) //平方根
 			{
-				n1 = 10;
+				n_method = 10;
 			}
 			else if (this.radioButton19.Checked == true) //べき剰余
 			{
-				n1 = 11;
+				n_method = 11;
 			}
 			XmlElement xe6 = xd.CreateElement("Method");
-			xe6.InnerText = n1.ToString();
+			xe6.InnerText = n_method.ToString();
 			xsetting.AppendChild(xe6);
 
-			int n2 = 0;
+			int n_format = 0;
 			if (this.radioButton1.Checked == true) //10進数
 			{
-				n2 = 0;
+				n_format = 0;
 			}
 			else if (this.radioButton2.Checked == true) //16進数
 			{
-				n2 = 1;
+				n_format = 1;
 			}
 			else if (this.radioButton3.Checked == true) //16進数(LE)
 			{
-				n2 = 2;
+				n_format = 2;
 			}
 			else if (this.radioButton14.Checked == true) //2進数
 			{
-				n2 = 3;
+				n_format = 3;
 			}
 			else if (this.radioButton17.Checked == true) //C言語配列(LE)
 			{
-				n2 = 4;
+				n_format = 4;
 			}
 			else if (this.radioButton18.Checked == true) //C言語配列(BE)
 			{
-				n2 = 5;
+				n_format = 5;
 			}
 			else if (this.radioButton13.Checked == true) //ASCII文字
 			{
-				n2 = 6;
+				n_format = 6;
 			}
 			XmlElement xe7 = xd.CreateElement("Format");
-			xe7.InnerText = n2.ToString();
+			xe7.InnerText = n_format.ToString();
 			xsetting.AppendChild(xe7);
 
 			XmlElement xe8 = xd.CreateElement("Separate");

@@ -1143,26 +1143,26 @@ namespace BigInt
 				//XmlNodeからデータを取得
 				foreach (XmlElement xe in xd.DocumentElement)
 				{
-					string name1 = xe.Name;
-					string name2 = xe.InnerText;
+					string name = xe.Name;
+					string value = xe.InnerText;
 
-					if (name1 == "Input1")
+					if (name == "Input1")
 					{
-						this.textBox1.Text = name2;
+						this.textBox1.Text = value;
 					}
-					else if (name1 == "Input2")
+					else if (name == "Input2")
 					{
-						this.textBox2.Text = name2;
+						this.textBox2.Text = value;
 					}
-					else if (name1 == "Result")
+					else if (name == "Result")
 					{
-						this.textBox3.Text = name2;
+						this.textBox3.Text = value;
 						this.textBox4.Text = this.textBox3.TextLength.ToString("#,0", CultureInfo.InvariantCulture) + "文字";
 					}
-					else if (name1 == "Base1")
+					else if (name == "Base1")
 					{
 						int n1 = 0;
-						if (int.TryParse(name2, out n1) == false)
+						if (int.TryParse(value, out n1) == false)
 						{
 							this.comboBox2.SelectedIndex = 0;
 						}
@@ -1176,10 +1176,10 @@ namespace BigInt
 							this.comboBox2.SelectedIndex = n1;
 						}
 					}
-					else if (name1 == "Base2")
+					else if (name == "Base2")
 					{
 						int n1 = 0;
-						if (int.TryParse(name2, out n1) == false)
+						if (int.TryParse(value, out n1) == false)
 						{
 							this.comboBox3.SelectedIndex = 0;
 						}
@@ -1192,10 +1192,10 @@ namespace BigInt
 							this.comboBox3.SelectedIndex = n1;
 						}
 					}
-					else if (name1 == "Fix10")
+					else if (name == "Fix10")
 					{
 						int n1 = 0;
-						if (int.TryParse(name2, out n1) == false)
+						if (int.TryParse(value, out n1) == false)
 						{
 							this.comboBox1.SelectedIndex = 0;
 						}
@@ -1208,7 +1208,7 @@ namespace BigInt
 							this.comboBox1.SelectedIndex = n1;
 						}
 					}
-					else if (name1 == "Method")
+					else if (name == "Method")
 					{
 						// Every option is cleared first so that exactly one ends up checked.
 						// Unknown or unreadable values select addition.
@@ -1226,7 +1226,7 @@ namespace BigInt
 						this.radioButton19.Checked = false;
 
 						int n1 = 0;
-						if (int.TryParse(name2, out n1) == false)
+						if (int.TryParse(value, out n1) == false)
 						{
 							n1 = 0;
 						}
@@ -1274,7 +1274,7 @@ namespace BigInt
 								break;
 						}
 					}
-					else if (name1 == "Format")
+					else if (name == "Format")
 					{
 						// The output format is restored the same way, and unknown values select
 						// decimal.
@@ -1286,7 +1286,7 @@ namespace BigInt
 						this.radioButton18.Checked = false;
 						this.radioButton13.Checked = false;
 						int n1 = 0;
-						if (int.TryParse(name2, out n1) == false)
+						if (int.TryParse(value, out n1) == false)
 						{
 							n1 = 0;
 						}
@@ -1319,10 +1319,10 @@ namespace BigInt
 								break;
 						}
 					}
-					else if (name1 == "Separate")
+					else if (name == "Separate")
 					{
 						int n1 = 0;
-						if (int.TryParse(name2, out n1) == false)
+						if (int.TryParse(value, out n1) == false)
 						{
 							this.checkBox2.Checked = false;
 						}
@@ -1338,9 +1338,9 @@ namespace BigInt
 							}
 						}
 					}
-					else if (name1 == "ModPow")
+					else if (name == "ModPow")
 					{
-						this.textBox5.Text = name2;
+						this.textBox5.Text = value;
 					}
 				}
 			}

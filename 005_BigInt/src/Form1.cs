@@ -206,10 +206,10 @@ namespace BigInt
 					try
 					{
 						//リトルエンディアンによるバイト配列
-						byte[] array1 = Convert.FromBase64String(this.textBox1.Text).Reverse().ToArray();
+						byte[] bytes = Convert.FromBase64String(this.textBox1.Text).Reverse().ToArray();
 
 						//バイナリ配列を数値に変換
-						val1 = new BigInteger(array1);
+						val1 = new BigInteger(bytes);
 					}
 					catch (Exception err)
 					{
@@ -229,7 +229,7 @@ namespace BigInt
 					try
 					{
 						//リトルエンディアンによるバイト配列
-						byte[] array1 = new byte[this.textBox1.Text.Length];
+						byte[] bytes = new byte[this.textBox1.Text.Length];
 
 						int nindex = 0;
 						char[] chars = textBox1.Text.ToCharArray();
@@ -263,13 +263,13 @@ namespace BigInt
 										n -= 13;
 									}
 								}
-								array1[nindex] = (byte)n;
+								bytes[nindex] = (byte)n;
 								++nindex;
 							}
 						}
 
 						//バイナリ配列を数値に変換
-						val1 = new BigInteger(array1);
+						val1 = new BigInteger(bytes);
 					}
 					catch (Exception err)
 					{
@@ -689,10 +689,10 @@ namespace BigInt
 					// ToByteArray is little-endian two's complement, so bytes print least
 					// significant first. 0x1234 gives "3412", and 255 gives "FF00" because of its
 					// sign byte.
-					byte[] array1 = val_result.ToByteArray();
+					byte[] bytes = val_result.ToByteArray();
 					StringBuilder sbuilder = new StringBuilder();
 					sbuilder.Capacity = 1024 * 1024;
-					foreach (byte b1 in array1)
+					foreach (byte b1 in bytes)
 					{
 						sbuilder.Append(b1.ToString("X2"));
 					}
@@ -700,7 +700,7 @@ namespace BigInt
 				}
 				else if (this.radioButton14.Checked == true) //2進数
 				{
-					byte[] array1 = val_result.ToByteArray();
+					byte[] bytes = val_result.ToByteArray();
 					string str2 = "";
 					StringBuilder sbuilder = new StringBuilder();
 					sbuilder.Capacity = 1024 * 1024;
@@ -713,14 +713,14 @@ namespace BigInt
 					// Bytes go out most significant first, each padded to 8 bits, including any
 					// sign byte. With the separator checked, an underscore sits between bytes, so
 					// 256 gives "00000001_00000000".
-					foreach (byte b1 in array1.Reverse())
+					foreach (byte b1 in bytes.Reverse())
 					{
 						str2 = System.Convert.ToString((long)b1, 2);
 						str2 = str2.PadLeft(8, '0');
 						sbuilder.Append(str2);
 						if (kugiri == true)
 						{
-							if (num_count != (array1.Length - 1))
+							if (num_count != (bytes.Length - 1))
 							{
 								sbuilder.Append("_");
 							}
@@ -731,18 +731,18 @@ namespace BigInt
 				}
 				else if (this.radioButton17.Checked == true) //C言語配列(LE)
 				{
-					byte[] array1 = val_result.ToByteArray();
+					byte[] bytes = val_result.ToByteArray();
 					StringBuilder sbuilder = new StringBuilder();
 					sbuilder.Capacity = 1024 * 1024;
 					// The header states the byte count in hex and decimal. Bytes run least
 					// significant first, 16 per line, with no comma after the last.
-					sbuilder.AppendFormat("//0x{0:X} ({1:d}) bytes\r\n", array1.Length, array1.Length);
+					sbuilder.AppendFormat("//0x{0:X} ({1:d}) bytes\r\n", bytes.Length, bytes.Length);
 					sbuilder.Append("unsigned char aData[] = {\r\n\t");
 					int n_column = 0;
 					int n_index = 0;
-					foreach (byte b1 in array1)
+					foreach (byte b1 in bytes)
 					{
-						if (n_index == (array1.Length - 1))
+						if (n_index == (bytes.Length - 1))
 						{
 							sbuilder.AppendFormat("0x{0:X2}", b1);
 						}
@@ -767,17 +767,17 @@ namespace BigInt
 				}
 				else if (this.radioButton18.Checked == true) //C言語配列(BE)
 				{
-					byte[] array1 = val_result.ToByteArray();
+					byte[] bytes = val_result.ToByteArray();
 					StringBuilder sbuilder = new StringBuilder();
 					sbuilder.Capacity = 1024 * 1024;
-					sbuilder.AppendFormat("//0x{0:X} ({1:d}) bytes\r\n", array1.Length, array1.Length);
+					sbuilder.AppendFormat("//0x{0:X} ({1:d}) bytes\r\n", bytes.Length, bytes.Length);
 					sbuilder.Append("unsigned char aData[] = {\r\n\t");
 					int n_column = 0;
 					int n_index = 0;
 					// Same layout as the LE array, with the bytes most significant first.
-					foreach (byte b1 in array1.Reverse())
+					foreach (byte b1 in bytes.Reverse())
 					{
-						if (n_index == (array1.Length - 1))
+						if (n_index == (bytes.Length - 1))
 						{
 							sbuilder.AppendFormat("0x{0:X2}", b1);
 						}
@@ -802,13 +802,13 @@ namespace BigInt
 				}
 				else if (this.radioButton13.Checked == true) //ASCII文字
 				{
-					byte[] array1 = val_result.ToByteArray();
+					byte[] bytes = val_result.ToByteArray();
 					StringBuilder sbuilder = new StringBuilder();
 					sbuilder.Capacity = 1024 * 1024;
 					// Bytes go most significant first, which undoes the reversal made when reading
 					// ROT13, so the decoded text reads in its original order. Only printable
 					// ASCII, tab, LF and CR are shown; other bytes become '?'.
-					foreach (byte b1 in array1.Reverse())
+					foreach (byte b1 in bytes.Reverse())
 					{
 						if ((b1 >= 32 && b1 <= 126) || b1 == 10 || b1 == 13 || b1 == 9)
 						{

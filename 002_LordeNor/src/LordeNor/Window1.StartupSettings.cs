@@ -55,7 +55,7 @@ namespace LordeNor
                 {
                     if (!File.Exists(sfileNameDef))
                     {
-                        _ = System.Windows.MessageBox.Show("設定ファイル SolsavikLaunch.xml が作成できません\nインストールが正常に行われていないようです"
+                        System.Windows.MessageBox.Show("設定ファイル SolsavikLaunch.xml が作成できません\nインストールが正常に行われていないようです"
                                                         + "\n\n終了します"
                                                                     , "SolsavikLaunch", System.Windows.MessageBoxButton.OK, MessageBoxImage.Error);
                         System.Windows.Application.Current.Shutdown();
@@ -71,7 +71,7 @@ namespace LordeNor
                     }
                     File.Move(sfileNameDef, sfileName);
 
-                    _ = System.Windows.MessageBox.Show("SolsavikLaunch の基本操作の説明は、\nタスクトレイ（通知領域）のアイコンを左クリックから、\nメニュー項目「簡易ヘルプ（基本操作のみ）」で表示されます", "初回起動時のお知らせ", System.Windows.MessageBoxButton.OK, MessageBoxImage.Information);
+                    System.Windows.MessageBox.Show("SolsavikLaunch の基本操作の説明は、\nタスクトレイ（通知領域）のアイコンを左クリックから、\nメニュー項目「簡易ヘルプ（基本操作のみ）」で表示されます", "初回起動時のお知らせ", System.Windows.MessageBoxButton.OK, MessageBoxImage.Information);
 
                 }
                 else
@@ -95,7 +95,7 @@ namespace LordeNor
                 // follows.
                 if (!File.Exists("SolsavikLaunch.xml"))
                 {
-                    _ = System.Windows.MessageBox.Show("設定ファイル SolsavikLaunch.xml が作成できません"
+                    System.Windows.MessageBox.Show("設定ファイル SolsavikLaunch.xml が作成できません"
                                                     + "\n\n終了します"
                                                                 , "SolsavikLaunch", System.Windows.MessageBoxButton.OK, MessageBoxImage.Error);
                     System.Windows.Application.Current.Shutdown();
@@ -574,7 +574,7 @@ namespace LordeNor
                             }
                             catch (Exception IOx)
                             {
-                                _ = System.Windows.MessageBox.Show("背景画像設定時例外発生: " + IOx.Message, "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                                System.Windows.MessageBox.Show("背景画像設定時例外発生: " + IOx.Message, "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                             }
                         }
                     }
@@ -628,7 +628,7 @@ namespace LordeNor
                             }
                             catch (System.ComponentModel.Win32Exception IOx)
                             {
-                                _ = System.Windows.MessageBox.Show("背景動画設定時例外発生: " + IOx.Message, "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                                System.Windows.MessageBox.Show("背景動画設定時例外発生: " + IOx.Message, "エラー", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                             }
                         }
                         else

@@ -167,10 +167,10 @@ namespace LordeNor
                     XmlNode node3;
                     UInt32 Mod;
                     UInt32 vkCode = 0;
-                    string text1;
-                    string text2;
-                    string text3;
-                    string text4;
+                    string keyText;
+                    string vkText;
+                    string shownKey;
+                    string shownTarget;
                     int idx = 0;
                     // Entries are stored as numbered nodes DirectExeHotKeyMod0..29, VK0..29 and
                     // Target0..29, and each index is read on its own.
@@ -179,9 +179,9 @@ namespace LordeNor
                         node1 = root.SelectSingleNode("//Setting/DirectExeHotKeyMod" + hn.ToString());
                         node2 = root.SelectSingleNode("//Setting/DirectExeHotKeyVK" + hn.ToString());
                         node3 = root.SelectSingleNode("//Setting/DirectExeHotKeyTarget" + hn.ToString());
-                        text1 = string.Empty;
-                        text2 = string.Empty;
-                        text3 = string.Empty;
+                        keyText = string.Empty;
+                        vkText = string.Empty;
+                        shownKey = string.Empty;
                         if (node1.InnerText.Length != 0)
                         {
                             Mod = UInt32.Parse(node1.InnerText, NumberStyles.HexNumber);
@@ -190,76 +190,76 @@ namespace LordeNor
                         {
                             Mod = 0;
                         }
-                        text4 = string.Empty;
+                        shownTarget = string.Empty;
                         // An entry with no modifier bits is treated as unset, whatever its key
                         // code is.
                         if (Mod != 0)
                         {
                             if ((Mod & 0x01) == 0x01)
                             {
-                                text1 += @"Shift/";
+                                keyText += @"Shift/";
                             }
                             if ((Mod & 0x10) == 0x10)
                             {
-                                text1 += @"Ctrl/";
+                                keyText += @"Ctrl/";
                             }
                             if ((Mod & 0x100) == 0x100)
                             {
-                                text1 += @"Alt/";
+                                keyText += @"Alt/";
                             }
                             if ((Mod & 0x1000) == 0x1000)
                             {
-                                text1 += @"Win/";
+                                keyText += @"Win/";
                             }
-                            if (text1.Length != 0)
+                            if (keyText.Length != 0)
                             {
-                                text1 = text1.TrimEnd('/');
-                                text1 += "+";
+                                keyText = keyText.TrimEnd('/');
+                                keyText += "+";
                             }
 
-                            text2 = node2.InnerText;
-                            if (text2.Length != 0)
+                            vkText = node2.InnerText;
+                            if (vkText.Length != 0)
                             {
-                                vkCode = Convert.ToUInt32(text2, 16);
+                                vkCode = Convert.ToUInt32(vkText, 16);
                                 if (vkCode >= 0x08 && vkCode <= 0xFF)
                                 {
                                     System.Windows.Forms.Keys key = (System.Windows.Forms.Keys)vkCode;
-                                    // Assigns the full "Mods+Key" text to both text1 and text3.
-                                    text3 = text1 += key.ToString();
+                                    // Assigns the full "Mods+Key" text to both keyText and shownKey.
+                                    shownKey = keyText += key.ToString();
                                 }
                                 else
                                 {
-                                    text3 = "なし";
+                                    shownKey = "なし";
                                 }
                             }
                             else
                             {
-                                text3 = "なし";
+                                shownKey = "なし";
                             }
                         }
                         else
                         {
-                            text3 = "なし";
+                            shownKey = "なし";
                         }
 
                         if (node3.InnerText.Length == 0)
                         {
-                            text4 = "未設定";
+                            shownTarget = "未設定";
                         }
                         else
                         {
-                            text4 = node3.InnerText;
+                            shownTarget = node3.InnerText;
                         }
 
                         // Rows are added only when both the key and the target are present, so the
                         // list can be shorter than the node numbering and gaps close up on the
                         // next save.
-                        if ((text3 != "なし") && (text4 != "未設定"))
+                        if ((shownKey != "なし") && (shownTarget != "未設定"))
                         {
                             // Items.Add returns the new row's position, so HotKeyModList and
                             // HotKeyVKList stay parallel to listView1: slot n always holds the
                             // modifier and key of row n.
-                            idx = listView1.Items.Add(new string[] { text3, text4 });
+                            idx = listView1.Items.Add(new string[] { shownKey, shownTarget });
                             HotKeyModList[idx] = Mod;
                             HotKeyVKList[idx] = vkCode;
                         }
@@ -417,7 +417,7 @@ namespace LordeNor
                 return;
             }
 
-            string text1 = string.Empty;
+            string keyText = string.Empty;
             UInt32 Mod = 0;
             UInt32 vkCode;
             System.Windows.Forms.Keys key;
@@ -426,22 +426,22 @@ namespace LordeNor
             if (checkBox2.IsChecked == true)
             {
                 Mod |= 0x01;
-                text1 += @"Shift/";
+                keyText += @"Shift/";
             }
             if (checkBox3.IsChecked == true)
             {
                 Mod |= 0x10;
-                text1 += @"Ctrl/";
+                keyText += @"Ctrl/";
             }
             if (checkBox4.IsChecked == true)
             {
                 Mod |= 0x100;
-                text1 += @"Alt/";
+                keyText += @"Alt/";
             }
             if (checkBox5.IsChecked == true)
             {
                 Mod |= 0x1000;
-                text1 += @"Win/";
+                keyText += @"Win/";
             }
 
             // A shortcut must have at least one modifier. Because of this, an unset launcher
@@ -452,8 +452,8 @@ namespace LordeNor
                 return;
             }
 
-            text1 = text1.TrimEnd('/');
-            text1 += "+";
+            keyText = keyText.TrimEnd('/');
+            keyText += "+";
             
             if (textBox1.Text.Length == 0)
             {
@@ -470,7 +470,7 @@ namespace LordeNor
                 if ((vkCode >= 0x08) && (vkCode <= 0xFF))
                 {
                     key = (System.Windows.Forms.Keys)vkCode;
-                    text1 += key.ToString();
+                    keyText += key.ToString();
                 }
                 else
                 {
@@ -516,7 +516,7 @@ namespace LordeNor
 
             // Column 1 stores the listBox1 label text, such as "[0:1,2] name". SaveHotKeys writes
             // that text as the target.
-            int idx2 = listView1.Items.Add(new string[] { text1, listBox1.SelectedItems[0].ToString() });
+            int idx2 = listView1.Items.Add(new string[] { keyText, listBox1.SelectedItems[0].ToString() });
             HotKeyModList[idx2] = Mod;
             HotKeyVKList[idx2] = vkCode;
         }

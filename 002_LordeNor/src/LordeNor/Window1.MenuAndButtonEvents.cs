@@ -184,13 +184,13 @@ namespace LordeNor{
 			// subtracting 0x30 turns an ASCII digit into its value. A name shorter than 8
 			// characters throws here.
 			int row = btn.Name[7]-0x30;
-			int pg = btn.Name[6]-0x30;
+			int col = btn.Name[6]-0x30;
 
 			// The mouse hook is removed while the launch runs and set again afterwards, so hook
 			// callbacks do not fire during the launch.
 			InterceptMouse.UnhookWindowsHookEx();
 
-			Btn_Click_Do(this.curPage, row, pg);
+			Btn_Click_Do(this.curPage, row, col);
 
 			InterceptMouse.SetHook();
 

@@ -1170,7 +1170,7 @@ namespace LordeNor
 
         /// <summary>
         /// Runs a button bound to a per-hotkey string: characters at index 1, 3 and 5 are single
-        /// digits giving row, button and page, each 0 to 5. Strings of 7 characters or fewer do
+        /// digits giving page, row and column, each 0 to 5. Strings of 7 characters or fewer do
         /// nothing; any other character there gives a value outside 0..5 and is ignored, so a
         /// malformed entry never reaches Btn_Click_Do.
         /// </summary>
@@ -1181,16 +1181,16 @@ namespace LordeNor
             {
                 // Subtracting 48 turns an ASCII digit into its value: '3' is 51, giving 3. A
                 // letter such as 'A' gives 17, which the range check rejects.
-                int rowx = System.Convert.ToInt32( itemstr[ 1 ] ) - 48;
-                int btnx = System.Convert.ToInt32( itemstr[ 3 ] ) - 48;
-                int pagex = System.Convert.ToInt32( itemstr[ 5 ] ) - 48;
-                if ( ( rowx >= 0 )&&( rowx < 6 )&&( btnx >= 0 )&&( btnx < 6 )&&( pagex >= 0 )&&( pagex < 6 ) )
+                int page = System.Convert.ToInt32( itemstr[ 1 ] ) - 48;
+                int row = System.Convert.ToInt32( itemstr[ 3 ] ) - 48;
+                int col = System.Convert.ToInt32( itemstr[ 5 ] ) - 48;
+                if ( ( page >= 0 )&&( page < 6 )&&( row >= 0 )&&( row < 6 )&&( col >= 0 )&&( col < 6 ) )
                 {
                     // InExeHotKeyFlag is raised only around this call, so Btn_Click_Do can tell a
                     // hotkey launch from a mouse click. If it throws, the catch below leaves the
                     // flag set to true.
                     InExeHotKeyFlag = true;
-                    Btn_Click_Do( rowx, btnx, pagex );
+                    Btn_Click_Do( page, row, col );
                     InExeHotKeyFlag = false;
                 }
             }

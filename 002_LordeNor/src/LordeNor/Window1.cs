@@ -199,16 +199,16 @@ namespace LordeNor
                 buttonTextBGColor = null;
             }
 
-            // pg is the row and i the column. Button names join the column digit first, then the
-            // row: "P1_Btn" + i + pg. So row 2, column 3 is "P1_Btn32".
-            for (int pg = 0; pg < 6; pg++)
+            // i is the column. Button names join the column digit first, then the
+            // row: "P1_Btn" + i + row. So row 2, column 3 is "P1_Btn32".
+            for (int row = 0; row < 6; row++)
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    string strBtnName = "P1_Btn" + i.ToString() + pg.ToString();
+                    string strBtnName = "P1_Btn" + i.ToString() + row.ToString();
                     Button btn = (Button)this.FindName(strBtnName);
 
-                    string strImageName = "IC_Btn" + i.ToString() + pg.ToString();
+                    string strImageName = "IC_Btn" + i.ToString() + row.ToString();
                     System.Windows.Controls.Image img = (System.Windows.Controls.Image)this.FindName(strImageName);
                 
                     if(BigButtonFlag)
@@ -276,17 +276,17 @@ namespace LordeNor
 
 
                     // Slots outside data.Row × data.Col are hidden rather than drawn.
-                    if (pg < data.Row && i < data.Col)
+                    if (row < data.Row && i < data.Col)
                     {
-                        Info nStr = data[curPage, pg, i];
+                        Info nStr = data[curPage, row, i];
 
                         bool retu = false;
                         // pathorg remembers the last drawn path per page, row and column. A change
                         // forces a new icon even if the page was already drawn.
-                        if (nStr.Path != pathorg[curPage, pg, i])
+                        if (nStr.Path != pathorg[curPage, row, i])
                         {
                             retu = true;
-                            pathorg[curPage, pg, i] = nStr.Path;
+                            pathorg[curPage, row, i] = nStr.Path;
                         }
 
                         // The first pass on each page, separately for big and small mode, must
@@ -358,22 +358,22 @@ namespace LordeNor
                             {
                                 if (BigButtonFlag && AddBtnTxtFlag)
                                 {
-                                    btn.ToolTip = new ToolTip { Content = data[curPage, pg, i].Comment, Placement = System.Windows.Controls.Primitives.PlacementMode.Right, VerticalOffset = 10 };
+                                    btn.ToolTip = new ToolTip { Content = data[curPage, row, i].Comment, Placement = System.Windows.Controls.Primitives.PlacementMode.Right, VerticalOffset = 10 };
                                 }
                                 else
                                 {
-                                    btn.ToolTip = data[curPage, pg, i].Comment;
+                                    btn.ToolTip = data[curPage, row, i].Comment;
                                 }
                             }
                             else if (nStr.Path.ToLower().StartsWith("http:") || nStr.Path.ToLower().StartsWith("https:"))
                             {
                                 if (BigButtonFlag && AddBtnTxtFlag)
                                 {
-                                    btn.ToolTip = new ToolTip { Content = data[curPage, pg, i].Comment, Placement = System.Windows.Controls.Primitives.PlacementMode.Right, VerticalOffset = 10 };
+                                    btn.ToolTip = new ToolTip { Content = data[curPage, row, i].Comment, Placement = System.Windows.Controls.Primitives.PlacementMode.Right, VerticalOffset = 10 };
                                 }
                                 else
                                 {
-                                    btn.ToolTip = data[curPage, pg, i].Comment;
+                                    btn.ToolTip = data[curPage, row, i].Comment;
                                 }
                             }
                             else
@@ -512,11 +512,11 @@ namespace LordeNor
                                     // conversion.
                                     if(BigButtonFlag)
                                     {
-                                        StockBtnImage[curPage, pg, i] = decoder.Frames[0];
+                                        StockBtnImage[curPage, row, i] = decoder.Frames[0];
                                     }
                                     else
                                     {
-                                        StockBtnImageSmall[curPage, pg, i] = decoder.Frames[0];
+                                        StockBtnImageSmall[curPage, row, i] = decoder.Frames[0];
                                     }
 
                                     // Once frozen, the frame is read-only and can be shared across
@@ -592,11 +592,11 @@ namespace LordeNor
                                 // It can be null if nothing was cached for that slot yet.
                                 if (BigButtonFlag)
                                 {
-                                    img.Source = StockBtnImage[curPage, pg, i];
+                                    img.Source = StockBtnImage[curPage, row, i];
                                 }
                                 else
                                 {
-                                    img.Source = StockBtnImageSmall[curPage, pg, i];
+                                    img.Source = StockBtnImageSmall[curPage, row, i];
                                 }
 
                                 // The caption panel is rebuilt on every pass, even from the cache,

@@ -158,7 +158,7 @@ namespace LordeNor
         }
         private void btnSetBGIBGV_Click(object sender, RoutedEventArgs e)
         {
-			bool ghehe = false;
+			bool isWmv = false;
 
             try
             {
@@ -190,7 +190,7 @@ namespace LordeNor
                     }
 					if( Extension.ToLower() == ".wmv" )
 					{
-						ghehe = true;
+						isWmv = true;
 					}
                 }
 
@@ -200,7 +200,7 @@ namespace LordeNor
 				// A .wmv source keeps its own extension in the slot name, so the thumbnail code
 				// looks for both .mp4 and .wmv per video slot. An existing .mp4 of the same slot
 				// is removed after the copy, since MakeThubnail and the loaders check .mp4 first.
-				if (ghehe == true )//変換すればいけまーす
+				if (isWmv == true )//変換すればいけまーす
 				{
 					SolsavikLaunchImageFileFullPath = SolsavikLaunchImageFileFullPath.Replace( ".mp4" , ".wmv" );
 				}
@@ -243,7 +243,7 @@ namespace LordeNor
                 // Overwrites an existing slot file. If the launcher itself has the file open, this
                 // throws and the catch message below is shown.
                 File.Copy( FileFullPath, SolsavikLaunchImageFileFullPath, true );
-                if (ghehe == true) File.Delete(MyFolder + comboBox2.Text);
+                if (isWmv == true) File.Delete(MyFolder + comboBox2.Text);
 
             }
             catch

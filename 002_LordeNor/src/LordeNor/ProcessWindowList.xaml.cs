@@ -238,10 +238,10 @@ namespace LordeNor
 			
 			if(!ignoreCheck)
 			{
-				using (var path = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32).OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
+				using (var ndpKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32).OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
 				{
 					//Popupのダイアログが標準イベントに奪われるので、障害回避の為にOuterハンドルにシステムメニューNG処理を格納
-					if (null == path || null == path.GetValue("Release")) {
+					if (null == ndpKey || null == ndpKey.GetValue("Release")) {
 						var handle = new WindowInteropHelper(this).Handle;
 						//systemMenu非表示
 						if (IntPtr.Size == 4) {

@@ -928,7 +928,7 @@ namespace LordeNor {
                 }
             }
             string SveDir;
-            ushort asyncInput = GetAsyncKeyState(0x10);
+            ushort asyncInput = GetAsyncKeyState((int)System.Windows.Forms.Keys.ShiftKey);
             if ((((ushort)(asyncInput)) & 0x8000) != 0x8000) {
                 FolderSelectDialog dlg = new FolderSelectDialog();
                 dlg.Title = "フォルダーを選択してください";

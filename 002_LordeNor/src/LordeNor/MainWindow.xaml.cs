@@ -436,7 +436,7 @@ namespace LordeNor
       void Window_Deactivated(object sender, EventArgs e)
       {
         // 現在Shiftキーが押されているかどうか取得 ＋ 押されていたら、非表示にする
-        ushort ShiftKeyState = GetAsyncKeyState(0x10);  //16バーチャルキーコードで、Shiftキー
+        ushort ShiftKeyState = GetAsyncKeyState(KeyState.SHIFT);  //16バーチャルキーコードで、Shiftキー
         // The high bit of GetAsyncKeyState means the key is held at this moment. Losing focus
         // while Shift is held therefore hides the window.
         if ((ShiftKeyState & 0x8000) == 0x8000)
@@ -456,7 +456,7 @@ namespace LordeNor
         if (this.Visibility == Visibility.Visible)
         {
           // 現在[Ctrl]キーが押されているかどうか取得し
-          ushort CtrlKeyState = GetAsyncKeyState(0x11);   //17バーチャルキーコードで、[Ctrl]キー
+          ushort CtrlKeyState = GetAsyncKeyState(KeyState.CTRL);   //17バーチャルキーコードで、[Ctrl]キー
           // The high bit means Ctrl is held now. In that case the wheel resizes the window instead
           // of changing pages.
           if ((CtrlKeyState & 0x8000) == 0x8000)
@@ -1132,7 +1132,7 @@ namespace LordeNor
         }else{
           // 起動ファイル名を、非管理者として起動
           CreateProcessAsNonAdmin(System.Reflection.Assembly.GetExecutingAssembly().Location,
-                                         null, null, 1);        
+                                         null, null, SW_SHOWNORMAL);        
         }
         // Only Win32Exception is caught. If launching fails, the mutex and hooks have already been
         // released and this instance keeps running without them.

@@ -208,7 +208,7 @@ namespace LordeNor
 				IntPtr hwnd = FindWindow("Progman" , "Program Manager");
 				hwnd = FindWindowEx(hwnd, IntPtr.Zero, "SHELLDLL_DefView", null);
 				hwnd = FindWindowEx(hwnd, IntPtr.Zero, "SysListView32", "FolderView");
-				ShowWindow(hwnd , 0);	//0=非表示
+				ShowWindow(hwnd , SW_HIDE);	//0=非表示
 				Hide();
 				return;
 			}

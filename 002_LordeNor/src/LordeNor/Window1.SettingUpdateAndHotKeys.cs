@@ -829,7 +829,7 @@ namespace LordeNor
             if( msg.message != WM_HOTKEY ) return;
             switch( (int)msg.wParam )
             {
-                case 1071:
+                case HOTKEY_ID1:
                     // The keyboard and mouse hooks are reinstalled on every launcher hotkey press,
                     // which puts them back in place if they were lost.
                     InterceptKey.UnhookWindowsHookEx();
@@ -866,7 +866,7 @@ namespace LordeNor
                     }
                     break;
 
-                case 1087:
+                case HOTKEY_ID2:
                     try
                     {
                         System.Drawing.Point point = System.Windows.Forms.Cursor.Position;

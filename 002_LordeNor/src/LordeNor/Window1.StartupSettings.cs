@@ -660,7 +660,7 @@ namespace LordeNor
 
                 //起動待機処理
 
-                ushort shiftkey = GetAsyncKeyState(0x10);  //シフトキーが押されていたら待機しない
+                ushort shiftkey = GetAsyncKeyState(KeyState.SHIFT);  //シフトキーが押されていたら待機しない
                 XmlNode node10W = xmld.SelectSingleNode("//Setting/DelayTime");
                 if (node10W != null)
                 {

@@ -179,7 +179,7 @@ namespace LordeNor
         {
             // 0x10 is the Shift virtual key; the high bit 0x8000 of the result means the key is
             // down at the time of the call.
-            ushort shiftKey = GetAsyncKeyState(0x10);
+            ushort shiftKey = GetAsyncKeyState(KeyState.SHIFT);
             //SHIFTキーが押されているときは起動時自動実行を行わない
             if ((shiftKey & 0x8000) == 0x8000)
             {
@@ -293,7 +293,7 @@ namespace LordeNor
         /// </summary>
         private void MakeAutoExeEnd()
         {
-            ushort shiftKey = GetAsyncKeyState(0x10);
+            ushort shiftKey = GetAsyncKeyState(KeyState.SHIFT);
             //SHIFTキーが押されているときは終了時自動終了を行わない
             if ((shiftKey & 0x8000) == 0x8000)
             {

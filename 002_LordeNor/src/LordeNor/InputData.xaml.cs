@@ -749,7 +749,7 @@ namespace LordeNor {
         private void button1_Click(object sender, System.Windows.RoutedEventArgs e) {
             this.ClearAllItems();
             ushort asyncInput = GetAsyncKeyState(((int)(System.Windows.Forms.Keys.ShiftKey)));
-            if ((((ushort)(asyncInput)) & 0x8000) == 0x8000) {
+            if ((asyncInput & 0x8000) == 0x8000) {
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 doc.XmlResolver = null;
                 string xmlFilePath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\SolsavikLaunch.xml";
@@ -929,7 +929,7 @@ namespace LordeNor {
             }
             string SveDir;
             ushort asyncInput = GetAsyncKeyState((int)System.Windows.Forms.Keys.ShiftKey);
-            if ((((ushort)(asyncInput)) & 0x8000) != 0x8000) {
+            if ((asyncInput & 0x8000) != 0x8000) {
                 FolderSelectDialog dlg = new FolderSelectDialog();
                 dlg.Title = "フォルダーを選択してください";
                 dlg.Path = "";

@@ -794,8 +794,7 @@ namespace LordeNor
             // Only the first entry of a comma-separated list is taken, and open is used if that
             // entry is empty.
             extra = GetDefaultValueFromClassesRoot(fileType + "\\shell");
-            String[] temp2 = extra.Split(',');
-            extra = temp2[0];
+            extra = extra.Split(',')[0];
             if (extra.Length == 0) extra = "open";
           }
           // Example: file type txtfile with verb open reads the default value of

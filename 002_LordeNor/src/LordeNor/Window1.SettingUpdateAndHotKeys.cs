@@ -150,7 +150,7 @@ namespace LordeNor
                     setXmlNode = settingxml.SelectSingleNode( "//Setting/EdgeClick" );
                     if ( setXmlNode != null )
                     {
-                        SCRedgeFlag = System.UInt32.Parse( setXmlNode.InnerText, System.Globalization.NumberStyles.HexNumber ) & (UInt32)0x0000ffff;
+                        SCRedgeFlag = System.UInt32.Parse( setXmlNode.InnerText, System.Globalization.NumberStyles.HexNumber ) & 0x0000ffff;
                     }
                     else
                     {

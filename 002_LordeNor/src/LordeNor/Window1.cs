@@ -888,22 +888,22 @@ namespace LordeNor
                     // SCRedgeFlag bits: 0x0001 is top, 0x0010 bottom, 0x0100 left, 0x1000 right.
                     // Top and left need the exact 0 coordinate. Bottom and right accept ±5 px
                     // around the screen size.
-                    if (y == 0 && (SCRedgeFlag & (uint)0x0001) > 0)
+                    if (y == 0 && (SCRedgeFlag & 0x0001) > 0)
                     {
                         retSCreEdge = true;
                     }
 
-                    if (y >= (SCRheight - 5) && y <= (SCRheight + 5) && (SCRedgeFlag & (uint)0x0010) > 0)
+                    if (y >= (SCRheight - 5) && y <= (SCRheight + 5) && (SCRedgeFlag & 0x0010) > 0)
                     {
                         retSCreEdge = true;
                     }
 
-                    if (x == 0 && (SCRedgeFlag & (uint)0x0100) > 0)
+                    if (x == 0 && (SCRedgeFlag & 0x0100) > 0)
                     {
                         retSCreEdge = true;
                     }
 
-                    if (x >= (SCRwidth - 5) && x <= (SCRwidth + 5) && (SCRedgeFlag & (uint)0x1000) > 0)
+                    if (x >= (SCRwidth - 5) && x <= (SCRwidth + 5) && (SCRedgeFlag & 0x1000) > 0)
                     {
                         retSCreEdge = true;
                     }

@@ -16,7 +16,7 @@ namespace LordeNor
     public partial class Window1 : Window
     {
         /// <summary>
-        /// Reads SolsavikLaunch.xml and applies every setting the shown code handles, in file order:
+        /// Reads SolsavikLaunch.xml and applies every setting it handles, in file order:
         /// hotkeys, gesture and edge options, button size and colours, background, start delay,
         /// priority, then hotkey registration. Any exception not caught locally skips everything
         /// after it and shows one error box. Values assigned before the throw stay in effect.
